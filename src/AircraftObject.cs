@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-using Mono.Data.SqliteClient;
 using SimpleSQL;
 
 public class AircraftObject {

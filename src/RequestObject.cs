@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Mono.Data.SqliteClient;
 using SimpleSQL;
 
 public class RequestObject {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Runtime;
 
-using Mono.Data.SqliteClient;
 using SimpleSQL;
 
 public class labels_controller : MonoBehaviour {

@@ -371,8 +371,8 @@ public partial class main_menu : MonoBehaviour {
     void draw_main_menu() {
         INSIDE_CAREER = false;
         common_vars.ONGOING_CAREER_FLIGHT = false;
-        StopCoroutine("update_world_planes()");
-        StopCoroutine("update_career_vars_routine()");
+        StopCoroutine("update_world_planes");
+        StopCoroutine("update_career_vars_routine");
         career_world_thread_running = false;
 
         GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), main_menu_screen);

@@ -179,8 +179,8 @@ public partial class main_menu : MonoBehaviour
 
 	void draw_calibrate_menu()
 	{
-		StopCoroutine("update_world_planes()");
-		StopCoroutine("update_career_vars_routine()");
+		StopCoroutine("update_world_planes");
+		StopCoroutine("update_career_vars_routine");
 		career_world_thread_running = false;
 		GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), calibrate_screen);
 		if (GUI.Button(new Rect(0, 0, Screen.width, Screen.height), ""))

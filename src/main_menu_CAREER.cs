@@ -7,10 +7,10 @@ public partial class main_menu : MonoBehaviour
 	void draw_career_fleet_page() {
 		INSIDE_CAREER = true;
 		if (!career_world_thread_running) {
-			StopCoroutine("update_world_planes()");
-			StartCoroutine(update_world_planes());
-			StopCoroutine("update_career_vars_routine()");
-			StartCoroutine(update_career_vars_routine());
+			StopCoroutine("update_world_planes");
+			StartCoroutine("update_world_planes");
+			StopCoroutine("update_career_vars_routine");
+			StartCoroutine("update_career_vars_routine");
 			career_world_thread_running = true;
 			if (loaded_career_slots[common_vars.current_career.career_index] == null) {
 				StartCoroutine(load_saved_careers());
