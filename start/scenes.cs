@@ -86,9 +86,26 @@ static class scenes
 		db_manager();
 	}
 
+	// The scripts start in the order their objects are made here, as the editor's script execution
+	// order sets: the scenery controllers before tiles_controller, common_vars before the plane's others
 	static void sim_scene()
 	{
 		db_manager();
+		GameObject terrain = make("terrain_new2", null, typeof(Terrain), typeof(Collider));
+		terrain.GetComponent<Collider>().radius = 0f;
+		make("gameobject_scenery_objects", null, typeof(scenery_objects_controller));
+		make("gameobject_scenery_objects_city", null, typeof(MeshFilter), typeof(MeshRenderer));
+		GameObject runway_objects = make("gameobject_scenery_runway", null, typeof(MeshFilter), typeof(MeshRenderer), typeof(Collider), typeof(runway_objects_controller));
+		runway_objects.GetComponent<Collider>().mesh_surface = true;
+		Mesh runway_mesh = make("runway", null, typeof(MeshFilter), typeof(MeshRenderer)).GetComponent<MeshFilter>().mesh;
+		// the far end ([0], [3]) is moved out to the runway's length
+		runway_mesh.vertices = new[] { new Vector3(-17.5f, 0, 100), new Vector3(-17.5f, 0, 0), new Vector3(17.5f, 0, 0), new Vector3(17.5f, 0, 100) };
+		runway_mesh.uv = new[] { new Vector2(0, 1), new Vector2(0, 0), new Vector2(1, 0), new Vector2(1, 1) };
+		runway_mesh.triangles = new[] { 0, 1, 2, 0, 2, 3 };
+		make("gameobject_scenery_runway_text", null, typeof(MeshFilter), typeof(MeshRenderer), typeof(runway_objects_text_controller));
+		make("gameobject_scenery_towers", null, typeof(MeshFilter), typeof(MeshRenderer), typeof(tower_objects_controller));
+		make("tower", null, typeof(MeshFilter), typeof(MeshRenderer));
+		make("city_label", null, typeof(CityLabel));
 		GameObject plane = make("plane_master_null", null, typeof(common_vars), typeof(Rigidbody), typeof(SACMobileSharp), typeof(hud), typeof(gameplay),
 			typeof(atc_controller), typeof(LoadSaveGame), typeof(weather), typeof(tiles_controller), typeof(labels_controller), typeof(world_utils));
 		Rigidbody body = plane.GetComponent<Rigidbody>();
@@ -119,21 +136,6 @@ static class scenes
 		h.ils_hud_marker_object = make("ils_hud_marker", null, typeof(MeshRenderer), typeof(ils_follow_transform));
 		h.ils_hud_marker_object.GetComponent<ils_follow_transform>().target = p;
 
-		GameObject terrain = make("terrain_new2", null, typeof(Terrain), typeof(Collider));
-		terrain.GetComponent<Collider>().radius = 0f;
-		make("gameobject_scenery_objects", null, typeof(scenery_objects_controller));
-		make("gameobject_scenery_objects_city", null, typeof(MeshFilter), typeof(MeshRenderer));
-		GameObject runway_objects = make("gameobject_scenery_runway", null, typeof(MeshFilter), typeof(MeshRenderer), typeof(Collider), typeof(runway_objects_controller));
-		runway_objects.GetComponent<Collider>().mesh_surface = true;
-		Mesh runway_mesh = make("runway", null, typeof(MeshFilter), typeof(MeshRenderer)).GetComponent<MeshFilter>().mesh;
-		// the far end ([0], [3]) is moved out to the runway's length
-		runway_mesh.vertices = new[] { new Vector3(-17.5f, 0, 100), new Vector3(-17.5f, 0, 0), new Vector3(17.5f, 0, 0), new Vector3(17.5f, 0, 100) };
-		runway_mesh.uv = new[] { new Vector2(0, 1), new Vector2(0, 0), new Vector2(1, 0), new Vector2(1, 1) };
-		runway_mesh.triangles = new[] { 0, 1, 2, 0, 2, 3 };
-		make("gameobject_scenery_runway_text", null, typeof(MeshFilter), typeof(MeshRenderer), typeof(runway_objects_text_controller));
-		make("gameobject_scenery_towers", null, typeof(MeshFilter), typeof(MeshRenderer), typeof(tower_objects_controller));
-		make("tower", null, typeof(MeshFilter), typeof(MeshRenderer));
-		make("city_label", null, typeof(CityLabel));
 		foreach (string point in new[] { "atc_point", "atc_start_point", "atc_move_point", "atc_departure_point", "atc_approach_point", "atc_landing_point", "atc_nav_plane_point" })
 			make(point, null);
 		atc_controller atc = plane.GetComponent<atc_controller>();
@@ -198,7 +200,7 @@ static class scenes
 	{
 		GameObject root = make("buildings", null);
 		foreach (string kind in new[] { "skyscrapers_", "town_", "suburb_" })
-			foreach (string c in new[] { "b", "c" })
+			foreach (string c in new[] { "a", "b", "c" })
 				make(kind + c, root.transform, typeof(MeshFilter), typeof(MeshRenderer));
 		return root;
 	}

@@ -190,7 +190,10 @@ namespace engine_stand_in
 			if (tapped(r)) focused_text_field = index;
 			if (index == focused_text_field && typed != null)
 			{
-				text += typed;
+				// \b in the typed text is the backspace key
+				string[] parts = typed.Split("\\b");
+				text += parts[0];
+				for (int i = 1; i < parts.Length; i++) text = text.Substring(0, Math.Max(0, text.Length - 1)) + parts[i];
 				typed = null;
 			}
 			return text;

@@ -29,7 +29,7 @@ namespace UnityEngine
 		public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
 		public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
 		public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0f); }
-		public override string ToString() { return "(" + x.ToString("F1") + ", " + y.ToString("F1") + ")"; }
+		public override string ToString() { return "(" + Mathf.text(x) + ", " + Mathf.text(y) + ")"; }
 	}
 
 	public struct Vector3
@@ -71,7 +71,7 @@ namespace UnityEngine
 		public static Vector3 operator *(float d, Vector3 a) { return new Vector3(a.x * d, a.y * d, a.z * d); }
 		public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
 		internal static Vector3 scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
-		public override string ToString() { return "(" + x.ToString("F1") + ", " + y.ToString("F1") + ", " + z.ToString("F1") + ")"; }
+		public override string ToString() { return "(" + Mathf.text(x) + ", " + Mathf.text(y) + ", " + Mathf.text(z) + ")"; }
 	}
 
 	public struct Quaternion
@@ -311,6 +311,8 @@ namespace UnityEngine
 
 	public static class Mathf
 	{
+		// one decimal, without a sign on zero
+		internal static string text(float f) { return (Math.Round(f, 1) + 0.0).ToString("0.0", System.Globalization.CultureInfo.InvariantCulture); }
 		public const float Deg2Rad = (float)(Math.PI / 180.0);
 		public const float Rad2Deg = (float)(180.0 / Math.PI);
 		public static float Abs(float f) { return Math.Abs(f); }
