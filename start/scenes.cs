@@ -106,13 +106,16 @@ static class scenes
 		make("gameobject_scenery_towers", null, typeof(MeshFilter), typeof(MeshRenderer), typeof(tower_objects_controller));
 		make("tower", null, typeof(MeshFilter), typeof(MeshRenderer));
 		make("city_label", null, typeof(CityLabel));
+		make("preloader", null, typeof(preloader_script));
 		GameObject plane = make("plane_master_null", null, typeof(common_vars), typeof(Rigidbody), typeof(SACMobileSharp), typeof(hud), typeof(gameplay),
 			typeof(atc_controller), typeof(LoadSaveGame), typeof(weather), typeof(tiles_controller), typeof(labels_controller), typeof(world_utils));
 		Rigidbody body = plane.GetComponent<Rigidbody>();
-		body.mass = 1f;
+		// the game's flight model adds its speed to the velocity each frame: this drag holds the
+		// velocity at that speed; mass and inertia give turn rates of some degrees a second
+		body.mass = 10f;
 		body.drag = 50f;
 		body.angular_drag = 5f;
-		body.inertia = 20f;
+		body.inertia = 2.5f;
 		plane.GetComponent<SACMobileSharp>().enabled = false;
 		Transform p = plane.transform;
 		SACMobileSharp sac = plane.GetComponent<SACMobileSharp>();
@@ -138,9 +141,6 @@ static class scenes
 
 		foreach (string point in new[] { "atc_point", "atc_start_point", "atc_move_point", "atc_departure_point", "atc_approach_point", "atc_landing_point", "atc_nav_plane_point" })
 			make(point, null);
-		atc_controller atc = plane.GetComponent<atc_controller>();
-		atc.atc_landing_point = GameObject.Find("atc_landing_point");
-		atc.runway_object_dest = make("runway_object_dest", null);
 		GameObject ai = make("ai_plane_orig", null, typeof(MeshFilter), typeof(MeshRenderer), typeof(AIPlane));
 		ai.tag = "ai_plane_object";
 		make("turbulence_particle_label", null, typeof(MeshFilter), typeof(MeshRenderer), typeof(dont_render_if_far));

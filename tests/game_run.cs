@@ -8,6 +8,16 @@ using System.Linq;
 
 static class game_run
 {
+	// a first run: the ATC language page, English, Back: the main menu
+	public const string boot = "frames 3; tap 560 230; frames 1; tap 100 500; frames 2; ";
+	// from the main menu: a single flight from Stockholm Arlanda (runway 01L) to Goteborg Landvetter, up to the calibrate page
+	public const string route = "tap 700 280; frames 2; tap 200 150; frames 2; tap 200 215; frames 1; type Arlanda; frames 3; tap 700 110; frames 2; tap 880 540; frames 2; "
+		+ "tap 700 150; frames 2; tap 200 215; frames 1; type \\b\\b\\b\\b\\b\\b\\bLandvetter; frames 3; tap 700 110; frames 2; tap 880 540; frames 2; tap 800 540; frames 2; ";
+	// the calibrate tap loads the flight; the world loads and the tower clears the take-off
+	public const string flight = boot + route + "tap 480 300; frames 1500; ";
+	// full throttle, then pitch up for a second
+	public const string take_off = "tap 60 152; frames 300; tilt 0 -0.4 0; frames 60; tilt 0 0 0; frames 100; ";
+
 	static string start_dll { get { return Path.Combine(AppContext.BaseDirectory.Replace(Path.Combine("tests", "bin"), Path.Combine("start", "bin")), "start.dll"); } }
 
 	public static string new_data_folder()

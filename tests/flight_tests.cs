@@ -1,0 +1,97 @@
+// The flight's jobs (J9, J16..J19, J21, J23 of the jobs list), each as a user runs it from the start program
+using System;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+public class flight_tests
+{
+	static string[] run(string commands, string data = null) { return game_run.run(game_run.flight + commands, data); }
+
+	// the number a box of the flight HUD shows: heading (432 546), altitude (835 282), speed (0 450)
+	static int hud(string[] output, string box) { return int.Parse(output.Last(l => l.StartsWith("box " + box)).Split(' ').Last()); }
+
+	static float[] where(string[] output, string name)
+	{
+		string line = output.Last(l => l.StartsWith(name + " position"));
+		return line.Replace("(", "").Replace(")", "").Replace(",", "").Split(' ').Skip(2).Where(w => w != "euler" && w != "active").Select(float.Parse).ToArray();
+	}
+
+	[Fact]
+	public void a_single_flight_starts_on_the_departure_runway()
+	{
+		string data = game_run.new_data_folder();
+		string[] output = run("where plane_master_null; screen", data);
+		string prefs = File.ReadAllText(Path.Combine(data, "player_prefs.json"));
+		Assert.Contains("\"DEPARTURE_ICAO\":\"ESSA\"", prefs);
+		Assert.Contains("\"DEPARTURE_RUNWAY\":\"01L\"", prefs);
+		Assert.Contains("\"DESTINATION_ICAO\":\"ESGG\"", prefs);
+		// on the runway 01L at its height, turned toward 19R, and cleared by the tower
+		Assert.Equal(new[] { 2.7f, 32.8f, 2.4f, 0.4f, 9f, 0f }, where(output, "plane_master_null"));
+		Assert.Contains(output, l => l.EndsWith("Scandinavian 23 Cleared for takeoff runway 01L"));
+		Assert.Equal("label 624 558 173 42 244 MI", output.Single(l => l.EndsWith(" MI")));
+	}
+
+	[Fact]
+	public void the_world_loads_around_the_departure_behind_the_loading_overlay()
+	{
+		string[] output = game_run.run(game_run.boot + game_run.route + "tap 480 300; frames 3; screen; frames 300; screen; where city_label_Stockholm; where runway_go_ESSA_19R");
+		Assert.Contains("texture 0 0 960 600 loading_texture", output);
+		Assert.Contains(output, l => l.StartsWith("label 0 580 960 20 Reading terrain data"));
+		Assert.Equal("box 330 300 300 20 Waiting for take off clearance", output.Last(l => l.StartsWith("box")));
+		// the labels of the loaded area, and the runway's far end at the runway's height, turned down the runway
+		Assert.Equal(new[] { 310f, 46f, -1100f, 0f, 0f, 0f }, where(output, "city_label_Stockholm"));
+		Assert.Equal(new[] { 19f, 32f, 106f, 0f, 189f, 0f }, where(output, "runway_go_ESSA_19R"));
+	}
+
+	[Fact]
+	public void throttle_and_tilt_fly_the_plane_and_the_camera_follows()
+	{
+		string[] output = run(game_run.take_off + "screen; tilt 0.3 0 0; frames 50; tilt 0 0 0; frames 100; screen; where plane_master_null; where plane_camera");
+		Assert.True(hud(output, "0 450") > 200);
+		Assert.True(hud(output, "835 282") > 1000);
+		Assert.NotEqual(8, hud(output, "432 546"));
+		float[] plane = where(output, "plane_master_null"), camera = where(output, "plane_camera");
+		Assert.True(plane[1] > 60f);
+		Assert.True(Math.Abs(plane[0] - camera[0]) + Math.Abs(plane[2] - camera[2]) < 15f);
+	}
+
+	[Fact]
+	public void the_autopilot_holds_and_changes_heading_and_altitude()
+	{
+		string right = string.Concat(Enumerable.Repeat("tap 565 540; frames 1; ", 30));
+		string[] output = run(game_run.take_off + "tap 50 540; frames 1; " + right + "tap 910 250; frames 1500; screen");
+		Assert.Contains("box 115 498 173 42 HDG: 038", output);
+		Assert.Contains("box 115 540 173 42 ALT: 3000", output);
+		Assert.InRange(hud(output, "432 546"), 30, 46);
+		Assert.InRange(hud(output, "835 282"), 2500, 3500);
+	}
+
+	[Fact]
+	public void the_gear_goes_up_and_down()
+	{
+		string[] output = run(game_run.take_off + "tap 880 540; frames 2; screen; frames 150; screen; tap 880 540; frames 150; screen");
+		string[] gear = output.Where(l => l.StartsWith("button 816 480")).ToArray();
+		Assert.Equal(new[] { "WAIT", "GEARS\\nUP", "GEARS\\nDOWN" }, gear.Skip(gear.Length - 3).Select(l => l.Split(' ').Last()));
+	}
+
+	[Fact]
+	public void a_touchdown_with_the_gear_up_is_a_crash_and_a_tap_goes_back_to_the_menu()
+	{
+		string[] output = run(game_run.take_off + "tap 880 540; frames 150; tilt 0 0.5 0; frames 150; tilt 0 0 0; frames 400; screen; tap 480 300; frames 3; screen");
+		Assert.Contains("texture 0 0 960 600 crashed_screen", output);
+		Assert.Equal("texture 0 0 960 600 main_menu_screen", output[output.Length - 5]);
+	}
+
+	[Fact]
+	public void the_pause_menu_saves_to_a_slot_with_its_screenshot_and_quits_to_the_menu()
+	{
+		string data = game_run.new_data_folder();
+		string[] output = run(game_run.take_off + "tap 860 36; frames 3; screen; tap 480 235; frames 12; tap 200 150; frames 2; screen; tap 480 300; frames 2; tap 480 425; frames 3; screen", data);
+		Assert.Contains("texture 0 0 960 600 pause_menu_screen", output);
+		Assert.Contains("texture 0 0 960 600 saved_game_menu_screen", output);
+		Assert.Contains("\"save_game_0\"", File.ReadAllText(Path.Combine(data, "player_prefs.json")));
+		Assert.True(File.Exists(Path.Combine(data, "save_game_screenshot_0.png")));
+		Assert.Equal("texture 0 0 960 600 main_menu_screen", output[output.Length - 5]);
+	}
+}
