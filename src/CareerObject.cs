@@ -103,13 +103,13 @@ public class CareerObject
 	}
 	/// <summary>
 	/// Uses the same buckets for a world x position, with the zone worked out as in
-	/// plane_time_zone. Example: world_x 32768 gives 8 - 6 = 2, so a clock of 720 becomes 718,
-	/// which is hour 11, Day.
+	/// plane_time_zone. Example: world_x 32768 gives 8 - 6 = 2, so a clock of 720 becomes 840,
+	/// which is hour 14, Day.
 	/// </summary>
 	public string career_position_time_of_day(int world_x)
 	{
 		int plane_hour_diff = (int)(world_x / 4096) - 6;
-		int time = (_world_clock - plane_hour_diff);
+		int time = (_world_clock + plane_hour_diff * 60);
 		if ((int)(time / 60) > 10 && (int)(time / 60) < 17) {
 			return "Day";
 		} else if ((int)(time / 60) > 4 && (int)(time / 60) < 11) {

@@ -74,6 +74,8 @@ public partial class main_menu : MonoBehaviour
 				if (GUI.Button(new Rect(Screen.width*(517f/960),Screen.height*((94+((row-career_plane_list_index)*71f))/600f),Screen.width*(419f/960),Screen.height*(56f/600)),string.Empty)) {
 					save_current_career();
 					career_flight_selected_aircraft = planes_library.aircrafts_library[plane["MY_KEY"]];
+					user_aircraft_manufacturer = career_flight_selected_aircraft.MANUFACTURER;
+					user_aircraft_model = career_flight_selected_aircraft.MODEL;
 
 					common_vars.current_career.world_clock_zone = common_vars.current_career.plane_time_zone(row);
 					print("zone "+common_vars.current_career.world_clock_zone);

@@ -20,6 +20,15 @@ static class game_run
 
 	static string start_dll { get { return Path.Combine(AppContext.BaseDirectory.Replace(Path.Combine("tests", "bin"), Path.Combine("start", "bin")), "start.dll"); } }
 
+	// the n-th last screen printed (each starts with the menu's background)
+	public static string[] last_screen(string[] output, int n)
+	{
+		int[] starts = Enumerable.Range(0, output.Length).Where(i => output[i] == "texture 0 0 960 600 menu_background").ToArray();
+		int from = starts[starts.Length - n];
+		int to = n > 1 ? starts[starts.Length - n + 1] : output.Length;
+		return output.Skip(from).Take(to - from).ToArray();
+	}
+
 	public static string new_data_folder()
 	{
 		string dir = Path.Combine(Path.GetTempPath(), "game_test_" + Guid.NewGuid().ToString("N"));

@@ -9,14 +9,6 @@ public class menu_tests
 	// from the main menu to the single flight page, then to its departure page
 	const string departure_page = "tap 700 280; frames 2; tap 200 150; frames 2; ";
 
-	static string[] last_screen(string[] output, int n)
-	{
-		// each screen starts with the menu's background
-		int[] starts = Enumerable.Range(0, output.Length).Where(i => output[i] == "texture 0 0 960 600 menu_background").ToArray();
-		int from = starts[starts.Length - n];
-		int to = n > 1 ? starts[starts.Length - n + 1] : output.Length;
-		return output.Skip(from).Take(to - from).ToArray();
-	}
 
 	[Fact]
 	public void boot_leads_to_the_language_page_then_the_main_menu()
@@ -35,14 +27,14 @@ public class menu_tests
 		string[] output = game_run.run(boot + departure_page + "tap 200 355; frames 1; type Sweden; frames 3; screen; tap 700 460; frames 2; screen; "
 			+ "tap 700 110; frames 2; tap 640 530; frames 2; screen; tap 880 540; frames 2; screen");
 		// ten Swedish airports, five a page, by name
-		Assert.Contains("label 526 88 414 56 Goteborg Landvetter", last_screen(output, 4));
-		Assert.Contains("label 526 372 414 56 Stockholm Bromma", last_screen(output, 4));
-		Assert.Contains("label 526 301 414 56 Visby", last_screen(output, 3));
+		Assert.Contains("label 526 88 414 56 Goteborg Landvetter", game_run.last_screen(output, 4));
+		Assert.Contains("label 526 372 414 56 Stockholm Bromma", game_run.last_screen(output, 4));
+		Assert.Contains("label 526 301 414 56 Visby", game_run.last_screen(output, 3));
 		// the runway bar goes from the first runway end to the next
-		Assert.Contains("label 584 524 250 56 Runway: 26", last_screen(output, 2));
+		Assert.Contains("label 584 524 250 56 Runway: 26", game_run.last_screen(output, 2));
 		// Next puts the airport on the create flight page
-		Assert.Contains("label 200 110 278 20 Stockholm Skavsta", last_screen(output, 1));
-		Assert.Contains("label 200 133 278 20 ESKN", last_screen(output, 1));
+		Assert.Contains("label 200 110 278 20 Stockholm Skavsta", game_run.last_screen(output, 1));
+		Assert.Contains("label 200 133 278 20 ESKN", game_run.last_screen(output, 1));
 	}
 
 	[Fact]
@@ -55,7 +47,7 @@ public class menu_tests
 		// the next start goes straight to the main menu; the settings' language page shows German
 		string[] output = game_run.run("frames 3; screen; tap 480 400; frames 2; tap 480 380; frames 2; screen", data);
 		Assert.Equal("texture 0 0 960 600 main_menu_screen", output[1]);
-		Assert.Contains("texture 321 184 100 100 selected_icon", last_screen(output, 1));
+		Assert.Contains("texture 321 184 100 100 selected_icon", game_run.last_screen(output, 1));
 	}
 
 	[Fact]
@@ -69,10 +61,10 @@ public class menu_tests
 		string[] output = game_run.run("frames 3; tap 480 400; frames 2; tap 480 120; frames 2; screen; tap 100 520; frames 2; tap 480 180; frames 3; screen; tap 100 520; frames 2; "
 			+ "tap 480 240; frames 3; screen; tap 100 520; frames 2; tap 480 420; frames 2; screen", data);
 		Assert.Contains(flight, l => l.EndsWith(" KM"));
-		Assert.Contains("texture 504 201 100 110 selected_icon", last_screen(output, 4));
-		Assert.Contains("button 530 387 333 30 [main_menu_skin_hidden] Low", last_screen(output, 3));
-		Assert.Contains("button 340 350 110 30 [main_menu_skin_hidden] XL", last_screen(output, 2));
-		Assert.Contains("toggle 90 260 960 20 [ ] Show distance in miles", last_screen(output, 1));
+		Assert.Contains("texture 504 201 100 110 selected_icon", game_run.last_screen(output, 4));
+		Assert.Contains("button 530 387 333 30 [main_menu_skin_hidden] Low", game_run.last_screen(output, 3));
+		Assert.Contains("button 340 350 110 30 [main_menu_skin_hidden] XL", game_run.last_screen(output, 2));
+		Assert.Contains("toggle 90 260 960 20 [ ] Show distance in miles", game_run.last_screen(output, 1));
 	}
 
 	[Fact]
@@ -80,9 +72,9 @@ public class menu_tests
 	{
 		string[] output = game_run.run(boot + "tap 700 280; frames 2; tap 700 320; frames 2; tap 700 110; frames 1; tap 700 210; frames 1; tap 700 380; frames 1; tap 130 520; frames 2; screen; "
 			+ "tap 700 320; frames 2; tap 230 160; frames 1; tap 130 520; frames 2; screen");
-		Assert.Contains("label 596 295 278 20 Overcast, Showers", last_screen(output, 2));
-		Assert.Contains("label 596 320 278 20 Night", last_screen(output, 2));
-		Assert.Contains("label 596 295 278 20 Internet weather\\n", last_screen(output, 1));
+		Assert.Contains("label 596 295 278 20 Overcast, Showers", game_run.last_screen(output, 2));
+		Assert.Contains("label 596 320 278 20 Night", game_run.last_screen(output, 2));
+		Assert.Contains("label 596 295 278 20 Internet weather\\n", game_run.last_screen(output, 1));
 	}
 
 	[Fact]
@@ -102,11 +94,11 @@ public class menu_tests
 	public void a_tap_on_the_mini_map_lists_the_airports_near_it_and_the_arrows_move_the_map()
 	{
 		string[] output = game_run.run(boot + departure_page + "tap 370 50; frames 2; tap 242 259; frames 3; screen; tap 470 300; frames 2; screen");
-		Assert.Contains("texture 226 243 32 32 marker_pin", last_screen(output, 2));
+		Assert.Contains("texture 226 243 32 32 marker_pin", game_run.last_screen(output, 2));
 		Assert.Equal(new[] { "Stockholm Arlanda", "Stockholm Bromma", "Stockholm Vasteras", "Stockholm Skavsta", "Norrkoping Kungsangen" },
-			last_screen(output, 2).Where(l => l.StartsWith("label 526")).Select(l => l.Split(' ', 6)[5]));
-		Assert.Contains("texture 140 164 256 256 5_2", last_screen(output, 1));
-		Assert.DoesNotContain(last_screen(output, 1), l => l.EndsWith("marker_pin"));
+			game_run.last_screen(output, 2).Where(l => l.StartsWith("label 526")).Select(l => l.Split(' ', 6)[5]));
+		Assert.Contains("texture 140 164 256 256 5_2", game_run.last_screen(output, 1));
+		Assert.DoesNotContain(game_run.last_screen(output, 1), l => l.EndsWith("marker_pin"));
 	}
 
 	[Fact]
@@ -118,7 +110,7 @@ public class menu_tests
 		Assert.Contains("texture 88 176 88 88 Air_China", output);
 		Assert.Contains("texture 258 170 100 100 selected_icon", output);
 		Assert.Contains("text_field 104 74 333 40 451", output);
-		Assert.Contains("label 200 295 278 20 Boeing787", last_screen(output, 1));
-		Assert.Contains("label 200 320 278 20 Garuda Indonesia", last_screen(output, 1));
+		Assert.Contains("label 200 295 278 20 Boeing787", game_run.last_screen(output, 1));
+		Assert.Contains("label 200 320 278 20 Garuda Indonesia", game_run.last_screen(output, 1));
 	}
 }
