@@ -422,7 +422,7 @@ namespace UnityEngine
 			{
 				// Art the game doesn't ship: a blank placeholder named after its path
 				o = (Object)Activator.CreateInstance(type, true);
-				o.name = file_name;
+				o.name = path;
 			}
 			if (o != null) loaded[key] = o;
 			return o;

@@ -122,7 +122,7 @@ public class career_tests
 		System.Func<string[], int> clock = s => s.Where(l => l.StartsWith("label 40 34 ")).Select(l => l.Split(' ')[5].Split(':')).Select(t => int.Parse(t[0]) * 60 + int.Parse(t[1])).Single();
 		Assert.InRange(clock(after) - clock(before), 118, 124);
 		// the flying plane moves south-west towards Goteborg on the map
-		System.Func<string[], int[]> plane = s => s.Single(l => l.Contains(" 64 74 2D_Saab340_")).Split(' ').Skip(1).Take(2).Select(int.Parse).ToArray();
+		System.Func<string[], int[]> plane = s => s.Single(l => l.Contains(" 64 74 career_map/2dplanes/Saab340/2D_Saab340_")).Split(' ').Skip(1).Take(2).Select(int.Parse).ToArray();
 		Assert.True(plane(after)[0] < plane(before)[0] - 50 && plane(after)[1] > plane(before)[1] + 20);
 		// after two minutes the storms are drawn anew
 		Assert.Contains(after, l => l.EndsWith("weather_rain_icon"));

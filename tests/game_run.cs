@@ -36,7 +36,7 @@ static class game_run
 		return dir;
 	}
 
-	public static string[] run(string commands, string data_folder = null, Dictionary<string, string> settings = null)
+	public static string[] run(string commands, string data_folder = null, Dictionary<string, string> settings = null, List<string> errors = null)
 	{
 		ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + start_dll + "\"")
 		{
@@ -49,7 +49,7 @@ static class game_run
 		if (settings != null) foreach (KeyValuePair<string, string> s in settings) info.Environment[s.Key] = s.Value;
 		using (Process p = Process.Start(info))
 		{
-			p.ErrorDataReceived += (sender, e) => { };
+			p.ErrorDataReceived += (sender, e) => { if (e.Data != null && errors != null) lock (errors) errors.Add(e.Data); };
 			p.BeginErrorReadLine();
 			p.StandardInput.Write(commands.Replace("; ", "\n") + "\n");
 			p.StandardInput.Close();

@@ -97,7 +97,7 @@ public class menu_tests
 		Assert.Contains("texture 226 243 32 32 marker_pin", game_run.last_screen(output, 2));
 		Assert.Equal(new[] { "Stockholm Arlanda", "Stockholm Bromma", "Stockholm Vasteras", "Stockholm Skavsta", "Norrkoping Kungsangen" },
 			game_run.last_screen(output, 2).Where(l => l.StartsWith("label 526")).Select(l => l.Split(' ', 6)[5]));
-		Assert.Contains("texture 140 164 256 256 5_2", game_run.last_screen(output, 1));
+		Assert.Contains("texture 140 164 256 256 gui/main_menu/map/5_2", game_run.last_screen(output, 1));
 		Assert.DoesNotContain(game_run.last_screen(output, 1), l => l.EndsWith("marker_pin"));
 	}
 
@@ -107,7 +107,7 @@ public class menu_tests
 		string[] output = game_run.run(boot + "tap 700 280; frames 2; tap 200 320; frames 2; tap 900 50; frames 2; tap 90 280; frames 2; tap 780 520; frames 2; "
 			+ "tap 300 200; frames 1; tap 250 95; frames 1; type \\b\\b451; frames 1; screen; tap 790 500; frames 2; screen");
 		// the airlines that fly the plane, a logo each; the tapped one is marked
-		Assert.Contains("texture 88 176 88 88 Air_China", output);
+		Assert.Contains("texture 88 176 88 88 gui/main_menu/logo/Air_China", output);
 		Assert.Contains("texture 258 170 100 100 selected_icon", output);
 		Assert.Contains("text_field 104 74 333 40 451", output);
 		Assert.Contains("label 200 295 278 20 Boeing787", game_run.last_screen(output, 1));
