@@ -117,6 +117,8 @@ static class scenes
 		body.angular_drag = 5f;
 		body.inertia = 2.5f;
 		plane.GetComponent<SACMobileSharp>().enabled = false;
+		// the cabin pictures are no art of the scene: the hud loads them when a cabin is first shown
+		plane.GetComponent<hud>().interior_background_screen = plane.GetComponent<hud>().interior_seats_screen = null;
 		Transform p = plane.transform;
 		SACMobileSharp sac = plane.GetComponent<SACMobileSharp>();
 		sac.camera_look_around_transform = make("camera_look_around", p).transform;
@@ -141,8 +143,8 @@ static class scenes
 
 		foreach (string point in new[] { "atc_point", "atc_start_point", "atc_move_point", "atc_departure_point", "atc_approach_point", "atc_landing_point", "atc_nav_plane_point" })
 			make(point, null);
-		GameObject ai = make("ai_plane_orig", null, typeof(MeshFilter), typeof(MeshRenderer), typeof(AIPlane));
-		ai.tag = "ai_plane_object";
+		// the AI planes' template; gameplay tags each copy "ai_plane_object", not the template itself
+		make("ai_plane_orig", null, typeof(MeshFilter), typeof(MeshRenderer), typeof(AIPlane));
 		make("turbulence_particle_label", null, typeof(MeshFilter), typeof(MeshRenderer), typeof(dont_render_if_far));
 	}
 
