@@ -1059,6 +1059,7 @@ public class tiles_controller : MonoBehaviour {
 			db_manager.GetComponent<world_database>().refresh_db_city_labels();
 		}
 		
+		common_vars.camera_world_position = new Vector3(common_vars.LAST_LOAD_PIXEL_WORLD[0] + gameObject.transform.position.x / common_vars.TERRAIN_RESCALE,gameObject.transform.position.y,common_vars.LAST_LOAD_PIXEL_WORLD[1] + gameObject.transform.position.z / common_vars.TERRAIN_RESCALE);
 		StartCoroutine(GetComponent<weather>().weather_update());
 		
 		GetComponent<gameplay>().generate_turbulence_points();

@@ -304,11 +304,11 @@ public IEnumerator weather_update()
 
 		if (have_weather_data == false)
 		{
-			// The URL and message read index 1 of the px2ll result as latitude and index 0 as
+			// The URL and message read index 0 of the px2ll result as latitude and index 1 as
 			// longitude.
 			float[] current_ll = GetComponent<world_utils>().px2ll(common_vars.camera_world_position.x,common_vars.camera_world_position.z,8);
-			text = "Getting weather for " + current_ll[1].ToString() + ", " + current_ll[0].ToString();
-			string url_to_call = "http://api.openweathermap.org/data/2.5/weather?lat=" + current_ll[1].ToString() + "&lon=" + current_ll[0].ToString() + "&cnt=10&APPID=YOUR_OPENWEATHERMAP_APPID";
+			text = "Getting weather for " + current_ll[0].ToString() + ", " + current_ll[1].ToString();
+			string url_to_call = "http://api.openweathermap.org/data/2.5/weather?lat=" + current_ll[0].ToString() + "&lon=" + current_ll[1].ToString() + "&cnt=10&APPID=YOUR_OPENWEATHERMAP_APPID";
 			print("Calling getting weather for ll " + url_to_call);
 			yield return StartCoroutine(call_weather(url_to_call));
 		}

@@ -142,4 +142,27 @@ public class career_tests
 			"camera_transform_y=850,camera_transform_rotation_x=0,camera_transform_rotation_y=0.9238795,camera_transform_rotation_z=0,camera_transform_rotation_w=-0.3826834"));
 		Assert.Matches(@"^plane_master_null position \(\S+, 8[45]\d\.\d, \S+\) euler \(\S+, 225\.0, ", go_into.Last());
 	}
+
+	[Fact]
+	public void a_landing_pays_the_sale_and_a_crash_sets_the_plane_back_to_ready()
+	{
+		// the Saab flying on the final approach to Landvetter's runway 03, 8 up, in the centre's care, its sale 12,345
+		string approach = "world_current_x=34963.70,world_current_y=45618.28,camera_transform_y=44,current_speed=30,speed_slider=30,atc_current_state=2,atc_sub_state=0,"
+			+ "gears_state=0,seatbelts_active=True,autopilot_enabled=False,ils_active=False,final_sales=12345,";
+		string go_into = first_plane + "tap 770 530; frames 2; tap 480 300; frames 400; ";
+		// 3 degrees nose down: a touchdown; the throttle closed until the tower sees the landing; a tap on the result
+		string landed = data_with(0, 32000, "flying", approach + "camera_transform_rotation_x=0.025163,camera_transform_rotation_y=0.275543,camera_transform_rotation_z=-0.007215,camera_transform_rotation_w=0.960932");
+		string[] output = game_run.run(go_into + "tap 60 449; frames 3000; screen; tap 480 300; frames 5; screen", landed);
+		Assert.Contains("texture 0 0 960 600 result_screen", output);
+		Assert.Contains("label 40 8 419 56 44,345", game_run.last_screen(output, 1));
+		Dictionary<string, string> career = stored(landed)["save_career_0"];
+		Assert.Equal(new[] { "ready", "ESGG" }, new[] { career["c_0_0_status"], career["c_0_0_depart_ICAO"] });
+		// 30 degrees nose down: a crash; the plane is ready again at its departure and nothing is paid
+		string crashed = data_with(0, 32000, "flying", approach + "camera_transform_rotation_x=0.248793,camera_transform_rotation_y=0.266246,camera_transform_rotation_z=-0.071340,camera_transform_rotation_w=0.928506");
+		output = game_run.run(go_into + "frames 200; screen; tap 480 300; frames 5; screen", crashed);
+		Assert.Contains("texture 0 0 960 600 crashed_screen", output);
+		Assert.Contains("label 40 8 419 56 32,000", game_run.last_screen(output, 1));
+		career = stored(crashed)["save_career_0"];
+		Assert.Equal(new[] { "ready", "ESSA" }, new[] { career["c_0_0_status"], career["c_0_0_depart_ICAO"] });
+	}
 }
