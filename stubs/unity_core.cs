@@ -171,7 +171,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Vector3 local_position;
 		internal Quaternion local_rotation = Quaternion.identity;
@@ -180,7 +180,6 @@ namespace UnityEngine
 		internal List<Transform> children = new List<Transform>();
 
 		internal Transform root() { return parent_transform == null ? this : parent_transform.root(); }
-		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
 		public Transform parent
 		{
@@ -386,7 +385,7 @@ namespace UnityEngine
 	{
 		static Dictionary<string, Object> loaded = new Dictionary<string, Object>();
 		// The start program builds the prefabs whose children the scripts look up (null: a blank one)
-		public static Func<string, GameObject> prefab_builder = path => null;
+		internal static Func<string, GameObject> prefab_builder = path => null;
 		internal static string folder { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
 
 		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }

@@ -69,7 +69,6 @@ namespace UnityEngine
 		public GUIStyleState hover = new GUIStyleState();
 		public GUIStyleState onHover = new GUIStyleState();
 		public RectOffset padding = new RectOffset();
-		public static implicit operator GUIStyle(string name) { return new GUIStyle(); }
 	}
 
 	public class GUIStyleState

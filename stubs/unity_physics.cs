@@ -9,7 +9,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+	public enum ForceMode { Force, VelocityChange }
 
 	public class Rigidbody : Component
 	{
@@ -27,8 +27,6 @@ namespace UnityEngine
 		{
 			Vector3 f = transform.rotation * new Vector3(x, y, z);
 			if (mode == ForceMode.VelocityChange) velocity_change += f;
-			else if (mode == ForceMode.Impulse) velocity_change += f / mass;
-			else if (mode == ForceMode.Acceleration) force += f * mass;
 			else force += f;
 		}
 		public void AddRelativeTorque(float x, float y, float z) { torque += transform.rotation * new Vector3(x, y, z); }
