@@ -203,7 +203,7 @@ namespace engine_stand_in
 			bool hit = takes_taps && tapped(r);
 			string skin = GUI.skin.name;
 			drawing.Add(string.Format(CultureInfo.InvariantCulture, "{0} {1:0} {2:0} {3:0} {4:0}{5} {6}", kind, r.x, r.y, r.width, r.height,
-				takes_taps && skin.Length > 0 ? " [" + skin + "]" : string.Empty, (text ?? string.Empty).Replace("\n", "\\n")));
+				takes_taps && skin.Length > 0 ? " [" + skin + "]" : string.Empty, (text ?? string.Empty).Replace("\n", "\\n")).TrimEnd());
 			return hit;
 		}
 	}

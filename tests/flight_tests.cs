@@ -105,9 +105,13 @@ public class flight_tests
 	public void the_pause_menu_saves_to_a_slot_with_its_screenshot_and_quits_to_the_menu()
 	{
 		string data = game_run.new_data_folder();
-		string[] output = run(game_run.take_off + "tap 860 36; frames 3; screen; tap 480 235; frames 12; tap 200 150; frames 2; screen; tap 480 300; frames 2; tap 480 425; frames 3; screen", data);
+		// pause, save to the first slot, back; calibrate; resume; pause again and quit
+		string[] output = run(game_run.take_off + "tap 860 36; frames 3; screen; tap 480 235; frames 12; tap 200 150; frames 2; screen; tap 480 300; frames 2; "
+			+ "tap 480 300; frames 2; screen; tap 480 300; frames 2; tap 480 170; frames 2; screen; tap 860 36; frames 3; tap 480 425; frames 3; screen", data);
 		Assert.Contains("texture 0 0 960 600 pause_menu_screen", output);
 		Assert.Contains("texture 0 0 960 600 saved_game_menu_screen", output);
+		Assert.Contains("texture 0 0 960 600 calibrate_screen", output);
+		Assert.Contains("button 768 0 192 72 [skin_pink_box] Menu", output);
 		Assert.Contains("\"save_game_0\"", File.ReadAllText(Path.Combine(data, "player_prefs.json")));
 		Assert.True(File.Exists(Path.Combine(data, "save_game_screenshot_0.png")));
 		Assert.Equal("texture 0 0 960 600 main_menu_screen", output[output.Length - 5]);
