@@ -12,7 +12,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using System.IO.Compression;
 using System.Linq;
 using System.Net;
 using System.Text;
@@ -116,7 +115,7 @@ static class weather_service
 			if (!conditions.ContainsKey(c.id)) throw new FormatException("unknown weather id " + c.id + " for " + c.name);
 			cities.Add(c);
 		}
-		blank_tile = blank_png(256, 256);
+		blank_tile = new UnityEngine.Texture2D(256, 256).EncodeToPNG();
 
 		HttpListener listener = new HttpListener();
 		listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
@@ -223,44 +222,5 @@ static class weather_service
 		context.Response.ContentType = content_type;
 		context.Response.ContentLength64 = body.Length;
 		context.Response.OutputStream.Write(body, 0, body.Length);
-	}
-
-	// a black RGB PNG of that size
-	static byte[] blank_png(int width, int height)
-	{
-		MemoryStream raw = new MemoryStream();
-		using (ZLibStream z = new ZLibStream(raw, CompressionLevel.Optimal, true))
-			z.Write(new byte[(1 + width * 3) * height]);
-		MemoryStream png = new MemoryStream();
-		png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
-		byte[] header = new byte[13];
-		write_int(header, 0, width);
-		write_int(header, 4, height);
-		header[8] = 8;
-		header[9] = 2;
-		png_chunk(png, "IHDR", header);
-		png_chunk(png, "IDAT", raw.ToArray());
-		png_chunk(png, "IEND", new byte[0]);
-		return png.ToArray();
-	}
-
-	static void write_int(byte[] b, int at, int v) { b[at] = (byte)(v >> 24); b[at + 1] = (byte)(v >> 16); b[at + 2] = (byte)(v >> 8); b[at + 3] = (byte)v; }
-
-	static void png_chunk(Stream s, string type, byte[] data)
-	{
-		byte[] head = new byte[8];
-		write_int(head, 0, data.Length);
-		for (int i = 0; i < 4; i++) head[4 + i] = (byte)type[i];
-		s.Write(head);
-		s.Write(data);
-		uint crc = 0xffffffff;
-		foreach (byte b in head.Skip(4).Concat(data))
-		{
-			crc ^= b;
-			for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? 0xedb88320 ^ (crc >> 1) : crc >> 1;
-		}
-		byte[] tail = new byte[4];
-		write_int(tail, 0, (int)~crc);
-		s.Write(tail);
 	}
 }
