@@ -126,6 +126,7 @@ public class gameplay : MonoBehaviour
         foreach(AircraftInteriorObject entry in common_vars.SELECTED_AIRCRAFT_OBJECT.INTERIORS_LIST)
         {       
             entry.passanger_requests = new Dictionary<string,PassangerRequest>();        
+            entry.mood_percent = menu_settings.GetComponent<settings_global>().mood_percent_avarage;
             
             serving_food_counter_dict.Add(entry.label, 0);
             serving_food_flight_attendant_dict.Add(entry.label, new List<string>());
