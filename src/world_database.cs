@@ -272,16 +272,9 @@ public class world_database : MonoBehaviour {
 
 	public void refresh_db_airport_labels()
 	{
-		float[] area = loaded_area();
-		List<AirportObject> airports = db().Query<AirportObject>(
-			"SELECT * FROM AirportObject WHERE CAST(TILE_X AS REAL) BETWEEN ? AND ? AND CAST(TILE_Y AS REAL) BETWEEN ? AND ?",
-			area[0], area[1], area[2], area[3]);
-		foreach (AirportObject a in airports)
+		foreach (AirportObject a in airports_around(common_vars.LAST_LOAD_PIXEL_WORLD[0], common_vars.LAST_LOAD_PIXEL_WORLD[1], common_vars.TERRAIN_RES / 2f))
 		{
-			string label = (common_vars.LABELS_SHOW_AIRPORT == 2) ? a.NAME : a.ICAO;
-			Vector3 position = world_pixel_to_scene(a.TILE_X, a.TILE_Y, 0f);
-			position.y = terrain_height(position) + LABEL_HEIGHT;
-			labels_controller.add_text_label(label, position);
+			add_label((common_vars.LABELS_SHOW_AIRPORT == 2) ? a.NAME : a.ICAO, a.TILE_X, a.TILE_Y);
 		}
 	}
 
@@ -293,10 +286,16 @@ public class world_database : MonoBehaviour {
 			area[0], area[1], area[2], area[3]);
 		foreach (CityObject c in cities)
 		{
-			Vector3 position = world_pixel_to_scene(c.TILE_X, c.TILE_Y, 0f);
-			position.y = terrain_height(position) + LABEL_HEIGHT;
-			labels_controller.add_text_label(c.CITY, position);
+			add_label(c.CITY, c.TILE_X, c.TILE_Y);
 		}
+	}
+
+	// a label over the ground at a world pixel
+	private void add_label(string label, string x, string y)
+	{
+		Vector3 position = world_pixel_to_scene(x, y, 0f);
+		position.y = terrain_height(position) + LABEL_HEIGHT;
+		labels_controller.add_text_label(label, position);
 	}
 
 	// the city nearest the camera, or null when there is none
