@@ -78,17 +78,7 @@ public class cabin_tests
 	}
 
 	// a career in the first slot with 32,000 in money and an Airbus 321 ready for take off from Arlanda, its service not free
-	static string career()
-	{
-		Dictionary<string, string> fields = new Dictionary<string, string> { ["pengar"] = "32000", ["world_clock"] = "720", ["career_index"] = "0", ["reputation"] = "50", ["num_planes"] = "1" };
-		foreach (string f in ("airline=Scandinavian Airlines,flight_number=23,MY_KEY=Airbus321,status=ready_for_takeoff,depart_ICAO=ESSA,dest_icao=ESGG,heading=000,final_sales=0,"
-			+ "world_current_x=36029,world_current_y=46378,world_target_x=35003,world_target_y=45681,flight_free_food=false,flight_free_drinks=false,flight_auto_toilet=false,"
-			+ "DEPARTURE_ICAO=ESSA,DEPARTURE_AIRPORT_NAME=Stockholm Arlanda,DEPARTURE_RUNWAY=01L,DESTINATION_ICAO=ESGG,DESTINATION_AIRPORT_NAME=Goteborg Landvetter").Split(','))
-			fields["c_0_0_" + f.Split('=')[0]] = f.Split('=')[1];
-		string data = game_run.new_data_folder();
-		File.WriteAllText(Path.Combine(data, "player_prefs.json"), JsonSerializer.Serialize(new Dictionary<string, string> { ["save_career_0"] = JsonSerializer.Serialize(fields) }));
-		return data;
-	}
+	static string airbus() { return game_run.career(0, 32000, "ready_for_takeoff", "MY_KEY=Airbus321,flight_free_food=false,flight_free_drinks=false,flight_auto_toilet=false"); }
 
 	[Fact]
 	public void in_a_career_flight_a_served_request_pays_and_the_arrows_go_between_cabins()
@@ -96,11 +86,11 @@ public class cabin_tests
 		// the career's plane taken off
 		string start = "frames 3; tap 560 230; frames 1; tap 100 500; frames 2; tap 240 280; frames 6; tap 200 190; frames 3; tap 700 120; frames 2; tap 770 530; frames 2; tap 480 300; frames 1500; "
 			+ game_run.take_off + into_cabin;
-		var w = waiting_request(start, career(), (screen, lang) => true);
+		var w = waiting_request(start, airbus(), (screen, lang) => true);
 		int right = w.attendants.First(a => a.language == w.language || w.language == "gb").x;
 		bool food = w.screen.Any(l => l.StartsWith($"texture {w.request[0] + 16} {w.request[1] + 16} 32 32 ") && l.EndsWith("food_icon"));
 		string[] output = game_run.run(start + $"frames {w.frames}; tap {w.request[0] + 32} {w.request[1] + 37}; frames 1; tap {right + 30} 552; frames 600; screen; "
-			+ "tap 890 550; frames 2; screen; tap 60 550; frames 2; screen", career(), seed);
+			+ "tap 890 550; frames 2; screen; tap 60 550; frames 2; screen", airbus(), seed);
 		List<List<string>> screens = cabins(output);
 		// the money the cabin shows: a drink pays 200, a meal 800
 		Assert.Contains("label 35 100 419 56 32,000", w.screen);
@@ -120,17 +110,11 @@ public class cabin_tests
 	public void a_saved_flight_s_counts_mood_and_dirty_toilets_go_on_to_its_save_and_result()
 	{
 		// a flight saved on the final approach to Arlanda with its counts, mood 40, the toilets full and the seatbelt sign off
-		string flight = "DEPARTURE_ICAO=ESSB,DEPARTURE_AIRPORT_NAME=Stockholm Bromma,DEPARTURE_RUNWAY=30,DESTINATION_ICAO=ESSA,DESTINATION_AIRPORT_NAME=Stockholm Arlanda,"
-			+ "USER_AIRCRAFT_KEY=Boeing737,USER_AIRLINE=Scandinavian Airlines,USE_INTERNET_WEATHER=false,USER_SKY_CONDITION=Clear Sky,USER_RAIN_CONDITION=No Rain,USER_TIME_OF_DAY=Day,"
-			+ "camera_world_position_x=36015.28,camera_world_position_z=46302.91,camera_transform_y=40,camera_transform_rotation_x=0.026096,camera_transform_rotation_y=0.078432,"
-			+ "camera_transform_rotation_z=-0.002054,camera_transform_rotation_w=0.996575,autopilot_target_heading=9,autopilot_target_altitude=1000,current_speed=30,current_mag=30,"
-			+ "TorqueZM=0,autopilot_enabled=False,ils_active=False,seatbelts_active=False,gears_state=0,speed_slider=30,atc_current_state=2,atc_sub_state=0,"
-			+ "score_total_passanger_requests=7,score_passanger_late_respons=3,score_food_complaints=2,score_drinks_complaints=1,score_toilets_complaints=4,toilet_dirty_avarage=100,mood_percent_avarage=40";
-		string data = game_run.new_data_folder();
-		string save = JsonSerializer.Serialize(flight.Split(',').ToDictionary(f => f.Split('=')[0], f => f.Split('=')[1]));
-		File.WriteAllText(Path.Combine(data, "player_prefs.json"), JsonSerializer.Serialize(new Dictionary<string, string> { ["USER_ATC_LANGUAGE"] = "English", ["save_game_0"] = save }));
+		string data = game_run.saved_flight("camera_world_position_z=46302.91,camera_transform_y=40,camera_transform_rotation_x=0.026096,camera_transform_rotation_y=0.078432,"
+			+ "camera_transform_rotation_z=-0.002054,camera_transform_rotation_w=0.996575,current_speed=30,seatbelts_active=False,speed_slider=30,score_total_passanger_requests=7,"
+			+ "score_passanger_late_respons=3,score_food_complaints=2,score_drinks_complaints=1,score_toilets_complaints=4,toilet_dirty_avarage=100,mood_percent_avarage=40");
 		// loaded, saved again to the second slot at once, resumed; the throttle closed, the touchdown
-		string[] output = game_run.run("frames 3; tap 700 280; frames 2; tap 380 520; frames 12; tap 200 120; frames 2; tap 480 300; frames 400; "
+		string[] output = game_run.run(game_run.load_saved + "frames 400; "
 			+ "tap 860 36; frames 3; tap 480 235; frames 12; tap 250 260; frames 2; tap 480 300; frames 2; tap 480 170; frames 2; tap 60 449; "
 			+ string.Concat(Enumerable.Repeat("frames 200; screen; ", 15)), data);
 		JsonElement saved = JsonDocument.Parse(JsonDocument.Parse(File.ReadAllText(Path.Combine(data, "player_prefs.json"))).RootElement.GetProperty("save_game_1").GetString()).RootElement;

@@ -11,25 +11,6 @@ public class career_tests
 	const string career_page = "frames 3; tap 560 230; frames 1; tap 100 500; frames 2; tap 240 280; frames 6; ";
 	// the first slot's career loaded and its first plane tapped
 	const string first_plane = career_page + "tap 200 190; frames 3; tap 700 120; frames 2; ";
-	// a Saab 340 of SAS flight 23 at Stockholm Arlanda, planned to Goteborg Landvetter
-	const string saab = "airline=Scandinavian Airlines,flight_number=23,MY_KEY=Saab340,depart_ICAO=ESSA,dest_icao=ESGG,heading=000,final_sales=0,"
-		+ "world_current_x=36029,world_current_y=46378,world_target_x=35003,world_target_y=45681,flight_free_food=true,flight_free_drinks=true,flight_auto_toilet=true,"
-		+ "DEPARTURE_ICAO=ESSA,DEPARTURE_AIRPORT_NAME=Stockholm Arlanda,DEPARTURE_RUNWAY=01L,DESTINATION_ICAO=ESGG,DESTINATION_AIRPORT_NAME=Goteborg Landvetter";
-
-	// A data folder whose PlayerPrefs hold a career as the game writes it (CareerObject.json_string),
-	// with the Saab in the given status when one is given; fields "key=value" change the plane's
-	static string data_with(int slot, long money, string status = null, string fields = "")
-	{
-		Dictionary<string, string> career = new Dictionary<string, string> { ["pengar"] = money.ToString(), ["world_clock"] = "720",
-			["career_index"] = slot.ToString(), ["reputation"] = "50", ["num_planes"] = status == null ? "0" : "1" };
-		if (status != null)
-			foreach (string f in (saab + ",status=" + status + "," + fields).Split(',', System.StringSplitOptions.RemoveEmptyEntries))
-				career["c_" + slot + "_0_" + f.Split('=')[0]] = f.Split('=')[1];
-		string data = game_run.new_data_folder();
-		File.WriteAllText(Path.Combine(data, "player_prefs.json"), JsonSerializer.Serialize(new Dictionary<string, string> { ["save_career_" + slot] = JsonSerializer.Serialize(career) }));
-		return data;
-	}
-
 	// the careers stored in the PlayerPrefs file, by key
 	static Dictionary<string, Dictionary<string, string>> stored(string data)
 	{
@@ -41,7 +22,7 @@ public class career_tests
 	[Fact]
 	public void careers_are_created_loaded_and_deleted_in_the_four_slots()
 	{
-		string data = data_with(1, 12345);
+		string data = game_run.career(1, 12345);
 		string[] output = game_run.run(career_page + "screen; tap 700 190; frames 3; screen; tap 100 540; frames 2; tap 240 280; frames 6; tap 200 370; frames 3; screen; "
 			+ "tap 100 540; frames 2; tap 240 280; frames 6; screen; tap 860 540; frames 6; screen; tap 100 540; frames 2; screen", data);
 		// slot 1 holds the stored career, the others offer a new one
@@ -81,7 +62,7 @@ public class career_tests
 	[Fact]
 	public void a_flight_is_planned_to_a_destination_in_range_and_its_costs_taken()
 	{
-		string data = data_with(0, 32000, "ready");
+		string data = game_run.career(0, 32000, "ready");
 		string[] output = game_run.run(first_plane + "tap 770 530; frames 2; tap 200 70; frames 2; tap 200 355; frames 1; type United; frames 3; screen; "
 			+ "type \\b\\b\\b\\b\\b\\b; frames 1; tap 200 215; frames 1; type Goteborg; frames 3; tap 700 110; frames 2; tap 880 540; frames 2; screen; tap 87 236; frames 2; screen; tap 820 540; frames 3; screen", data);
 		// London and New York are beyond the Saab's range
@@ -101,7 +82,7 @@ public class career_tests
 	[Fact]
 	public void destinations_too_dear_are_marked_and_cannot_be_confirmed()
 	{
-		string data = data_with(0, 1000, "ready");
+		string data = game_run.career(0, 1000, "ready");
 		string[] output = game_run.run(first_plane + "tap 770 530; frames 2; tap 200 70; frames 2; tap 200 215; frames 1; type Stockholm; frames 3; screen; "
 			+ "tap 700 320; frames 2; tap 880 540; frames 2; tap 820 540; frames 3; screen", data);
 		// the gate costs more than the money at Arlanda, Bromma and Skavsta, not at Vasteras
@@ -116,7 +97,7 @@ public class career_tests
 	{
 		// main menu and back to the fleet page: the world's coroutines run once
 		string[] output = game_run.run(career_page + "tap 200 190; frames 3; tap 100 540; frames 2; tap 240 280; frames 6; tap 200 190; frames 3; tap 700 120; frames 50; screen; frames 6200; screen",
-			data_with(0, 32000, "flying"));
+			game_run.career(0, 32000, "flying"));
 		string[] before = game_run.last_screen(output, 2), after = game_run.last_screen(output, 1);
 		// the clock: a minute a second (50 frames)
 		System.Func<string[], int> clock = s => s.Where(l => l.StartsWith("label 40 34 ")).Select(l => l.Split(' ')[5].Split(':')).Select(t => int.Parse(t[0]) * 60 + int.Parse(t[1])).Single();
@@ -132,13 +113,13 @@ public class career_tests
 	[Fact]
 	public void a_planned_flight_takes_off_and_a_flying_one_is_gone_into()
 	{
-		string[] take_off = game_run.run(first_plane + "screen; tap 770 530; frames 2; tap 480 300; frames 30; where plane_master_null; where Saab340(Clone)", data_with(0, 32000, "ready_for_takeoff"));
+		string[] take_off = game_run.run(first_plane + "screen; tap 770 530; frames 2; tap 480 300; frames 30; where plane_master_null; where Saab340(Clone)", game_run.career(0, 32000, "ready_for_takeoff"));
 		Assert.Contains("label 54 440 600 52 Scandinavian 23, Saab 340 \\nready for take off at Stockholm Arlanda", take_off);
 		// the flight starts on Arlanda's runway 01L (heading 9) with the Saab
 		Assert.Matches(@"^plane_master_null position .* euler \(\S+, 9\.0, ", take_off[take_off.Length - 2]);
 		Assert.StartsWith("Saab340(Clone) position", take_off.Last());
 		// a flying plane goes on where the game stored it: 850 up, heading 225
-		string[] go_into = game_run.run(first_plane + "tap 770 530; frames 2; tap 480 300; frames 30; where plane_master_null", data_with(0, 32000, "flying",
+		string[] go_into = game_run.run(first_plane + "tap 770 530; frames 2; tap 480 300; frames 30; where plane_master_null", game_run.career(0, 32000, "flying",
 			"camera_transform_y=850,camera_transform_rotation_x=0,camera_transform_rotation_y=0.9238795,camera_transform_rotation_z=0,camera_transform_rotation_w=-0.3826834"));
 		Assert.Matches(@"^plane_master_null position \(\S+, 8[45]\d\.\d, \S+\) euler \(\S+, 225\.0, ", go_into.Last());
 	}
@@ -151,14 +132,14 @@ public class career_tests
 			+ "gears_state=0,seatbelts_active=True,autopilot_enabled=False,ils_active=False,final_sales=12345,";
 		string go_into = first_plane + "tap 770 530; frames 2; tap 480 300; frames 400; ";
 		// 3 degrees nose down: a touchdown; the throttle closed until the tower sees the landing; a tap on the result
-		string landed = data_with(0, 32000, "flying", approach + "camera_transform_rotation_x=0.025163,camera_transform_rotation_y=0.275543,camera_transform_rotation_z=-0.007215,camera_transform_rotation_w=0.960932");
+		string landed = game_run.career(0, 32000, "flying", approach + "camera_transform_rotation_x=0.025163,camera_transform_rotation_y=0.275543,camera_transform_rotation_z=-0.007215,camera_transform_rotation_w=0.960932");
 		string[] output = game_run.run(go_into + "tap 60 449; frames 3000; screen; tap 480 300; frames 5; screen", landed);
 		Assert.Contains("texture 0 0 960 600 result_screen", output);
 		Assert.Contains("label 40 8 419 56 44,345", game_run.last_screen(output, 1));
 		Dictionary<string, string> career = stored(landed)["save_career_0"];
 		Assert.Equal(new[] { "ready", "ESGG" }, new[] { career["c_0_0_status"], career["c_0_0_depart_ICAO"] });
 		// 30 degrees nose down: a crash; the plane is ready again at its departure and nothing is paid
-		string crashed = data_with(0, 32000, "flying", approach + "camera_transform_rotation_x=0.248793,camera_transform_rotation_y=0.266246,camera_transform_rotation_z=-0.071340,camera_transform_rotation_w=0.928506");
+		string crashed = game_run.career(0, 32000, "flying", approach + "camera_transform_rotation_x=0.248793,camera_transform_rotation_y=0.266246,camera_transform_rotation_z=-0.071340,camera_transform_rotation_w=0.928506");
 		output = game_run.run(go_into + "frames 200; screen; tap 480 300; frames 5; screen", crashed);
 		Assert.Contains("texture 0 0 960 600 crashed_screen", output);
 		Assert.Contains("label 40 8 419 56 32,000", game_run.last_screen(output, 1));

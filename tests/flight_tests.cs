@@ -3,28 +3,11 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Text.Json;
 using Xunit;
 
 public class flight_tests
 {
 	static string[] run(string commands, string data = null) { return game_run.run(game_run.flight + commands, data); }
-
-	// A data folder whose first save slot holds a flight from Bromma to Arlanda in the centre's care, as the game writes
-	// it (LoadSaveGame), at the given fields; its load from the menu, up to the flight
-	static string saved_flight(string fields)
-	{
-		string flight = "DEPARTURE_ICAO=ESSB,DEPARTURE_AIRPORT_NAME=Stockholm Bromma,DEPARTURE_RUNWAY=30,DESTINATION_ICAO=ESSA,DESTINATION_AIRPORT_NAME=Stockholm Arlanda,"
-			+ "USER_AIRCRAFT_KEY=Boeing737,USER_AIRLINE=Scandinavian Airlines,USE_INTERNET_WEATHER=false,USER_SKY_CONDITION=Clear Sky,USER_RAIN_CONDITION=No Rain,USER_TIME_OF_DAY=Day,"
-			+ "camera_world_position_x=36015.28,autopilot_target_heading=9,autopilot_target_altitude=1000,current_mag=30,TorqueZM=0,autopilot_enabled=False,ils_active=False,gears_state=0,"
-			+ "atc_current_state=2,atc_sub_state=0,score_total_passanger_requests=0,score_passanger_late_respons=0,score_food_complaints=0,score_drinks_complaints=0,"
-			+ "score_toilets_complaints=0,toilet_dirty_avarage=0,mood_percent_avarage=100," + fields;
-		string data = game_run.new_data_folder();
-		string save = JsonSerializer.Serialize(flight.Split(',').ToDictionary(f => f.Split('=')[0], f => f.Split('=')[1]));
-		File.WriteAllText(Path.Combine(data, "player_prefs.json"), JsonSerializer.Serialize(new Dictionary<string, string> { ["USER_ATC_LANGUAGE"] = "English", ["save_game_0"] = save }));
-		return data;
-	}
-	const string load_saved = "frames 3; tap 700 280; frames 2; tap 380 520; frames 12; tap 200 120; frames 2; tap 480 300; ";
 
 	// the number a box of the flight HUD shows: heading (432 546), altitude (835 282), speed (0 450)
 	static int hud(string[] output, string box) { return int.Parse(output.Last(l => l.StartsWith("box " + box)).Split(' ').Last()); }
@@ -137,10 +120,10 @@ public class flight_tests
 	public void a_landing_at_the_destination_shows_the_result_and_goes_back_to_the_menu()
 	{
 		// a flight saved on the final approach to Arlanda's runway 01L, 40 up, 3 degrees nose down, in the centre's care
-		string data = saved_flight("camera_world_position_z=46302.91,camera_transform_y=40,camera_transform_rotation_x=0.026096,camera_transform_rotation_y=0.078432,"
+		string data = game_run.saved_flight("camera_world_position_z=46302.91,camera_transform_y=40,camera_transform_rotation_x=0.026096,camera_transform_rotation_y=0.078432,"
 			+ "camera_transform_rotation_z=-0.002054,camera_transform_rotation_w=0.996575,current_speed=30,speed_slider=30,seatbelts_active=True");
 		// the touchdown, the throttle closed, the tower's landing clearance; a tap on the result goes to the menu=ESSB,DEPARTURE_AIRPORT_NAME=Stockholm Bromma,DEPARTURE_RUNWAY=30,DESTINATION_ICAO=ESSA,DESTINATION_AIRPORT_NAME=Stockholm Arlanda,"
-		string[] output = game_run.run(load_saved + "frames 400; tap 60 449; "
+		string[] output = game_run.run(game_run.load_saved + "frames 400; tap 60 449; "
 			+ string.Concat(Enumerable.Repeat("frames 200; screen; ", 15)) + "tap 480 300; frames 3; screen", data);
 		Assert.Contains("box 18 0 750 18  Scandinavian 23 Contact Arlanda Tower on 118.500", output);
 		Assert.Contains("box 18 0 750 18  Scandinavian 23 Cleared to land runway 01L", output);
@@ -171,15 +154,15 @@ public class flight_tests
 	public void turbulence_zones_are_placed_and_flying_through_one_shakes_the_passengers()
 	{
 		// 60 up with the seatbelts off: where are the zones?
-		string[] zones = game_run.run(load_saved + "frames 400; " + string.Concat(Enumerable.Range(0, 21).Select(i => "where turbulence_particle_label_" + i + "; ")),
-			saved_flight("camera_world_position_z=46002.91,camera_transform_y=60,camera_transform_rotation_x=0,camera_transform_rotation_y=0.078459,camera_transform_rotation_z=0,camera_transform_rotation_w=0.996917,current_speed=50,speed_slider=50,seatbelts_active=False"));
+		string[] zones = game_run.run(game_run.load_saved + "frames 400; " + string.Concat(Enumerable.Range(0, 21).Select(i => "where turbulence_particle_label_" + i + "; ")),
+			game_run.saved_flight("camera_world_position_z=46002.91,camera_transform_y=60,camera_transform_rotation_x=0,camera_transform_rotation_y=0.078459,camera_transform_rotation_z=0,camera_transform_rotation_w=0.996917,current_speed=50,speed_slider=50,seatbelts_active=False"));
 		// a clear sky has 20
 		Assert.Equal("turbulence_particle_label_20 not found", zones.Last());
 		// a zone's height grows with the plane's height above the ground (32) at their making: the height at which one
 		// near the plane is as high as the plane, and the heading to it
 		float[] zone = zones.Take(20).Select(l => where(new[] { l }, l.Split(' ')[0])).Where(z => Math.Abs(z[0]) < 1200 && Math.Abs(z[2]) < 1200).OrderBy(z => z[1]).First();
 		double share = (zone[1] - 100) / (60 - 32 + 400), height = (100 + share * 368) / (1 - share), heading = Math.Atan2(zone[0], zone[2]) / 2;
-		string[] output = game_run.run(load_saved + string.Concat(Enumerable.Repeat("frames 100; screen; ", 30)), saved_flight("camera_world_position_z=46002.91,camera_transform_y=" + height
+		string[] output = game_run.run(game_run.load_saved + string.Concat(Enumerable.Repeat("frames 100; screen; ", 30)), game_run.saved_flight("camera_world_position_z=46002.91,camera_transform_y=" + height
 			+ ",camera_transform_rotation_x=0,camera_transform_rotation_y=" + Math.Sin(heading) + ",camera_transform_rotation_z=0,camera_transform_rotation_w=" + Math.Cos(heading) + ",current_speed=50,speed_slider=50,seatbelts_active=False"));
 		Assert.Contains(output, l => l.StartsWith("box 248 18 714 18 ") && l.Length > 20);
 	}
