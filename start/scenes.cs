@@ -111,9 +111,11 @@ static class scenes
 			typeof(atc_controller), typeof(LoadSaveGame), typeof(weather), typeof(tiles_controller), typeof(labels_controller), typeof(world_utils));
 		Rigidbody body = plane.GetComponent<Rigidbody>();
 		// the game's flight model adds its speed to the velocity each frame: this drag holds the
-		// velocity at that speed; mass and inertia give turn rates of some degrees a second
+		// velocity at 1 / (0.02 * 182) = 0.275 of that speed, as the career's defaults for a flying
+		// plane have it (main_menu.2.cs: current_mag 11.002 at current_speed 40.002); mass and
+		// inertia give turn rates of some degrees a second
 		body.mass = 10f;
-		body.drag = 50f;
+		body.drag = 182f;
 		body.angular_drag = 5f;
 		body.inertia = 2.5f;
 		plane.GetComponent<SACMobileSharp>().enabled = false;

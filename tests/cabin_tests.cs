@@ -28,12 +28,12 @@ public class cabin_tests
 	static string language(List<string> screen, int x, int y) { return screen.Single(l => l.StartsWith("texture " + x + " " + y + " 16 11 ")).Split('/').Last(); }
 
 	// Requests come at random and a terrain reload clears them, so a first run screens the cabin each
-	// second for two minutes and picks a request that fits and still waits 12 seconds on (one no reload
+	// second for three minutes and picks a request that fits and still waits 12 seconds on (one no reload
 	// clears before it is served); the runs repeat, so a second run reaches it at that second. Gives
 	// that second's frames, the request, its language, the free attendants (x, language) and the screen.
 	static (int frames, int[] request, string language, List<(int x, string language)> attendants, List<string> screen) waiting_request(string start, string data, System.Func<List<string>, string, bool> fits)
 	{
-		List<List<string>> screens = cabins(game_run.run(start + string.Concat(Enumerable.Repeat("frames 50; screen; ", 120)), data, seed));
+		List<List<string>> screens = cabins(game_run.run(start + string.Concat(Enumerable.Repeat("frames 50; screen; ", 180)), data, seed));
 		for (int s = 0; s + 12 < screens.Count; s++)
 			foreach (string r in screens[s].Where(l => Regex.IsMatch(l, @"^button \d+ \d+ 64 74 ") && screens[s + 12].Contains(l)))
 			{
@@ -113,9 +113,9 @@ public class cabin_tests
 		string data = game_run.saved_flight("camera_world_position_z=46302.91,camera_transform_y=40,camera_transform_rotation_x=0.026096,camera_transform_rotation_y=0.078432,"
 			+ "camera_transform_rotation_z=-0.002054,camera_transform_rotation_w=0.996575,current_speed=30,seatbelts_active=False,speed_slider=30,score_total_passanger_requests=7,"
 			+ "score_passanger_late_respons=3,score_food_complaints=2,score_drinks_complaints=1,score_toilets_complaints=4,toilet_dirty_avarage=100,mood_percent_avarage=40");
-		// loaded, saved again to the second slot at once, resumed; the throttle closed, the touchdown
+		// loaded, saved again to the second slot at once, resumed; the touchdown, the throttle closed
 		string[] output = game_run.run(game_run.load_saved + "frames 400; "
-			+ "tap 860 36; frames 3; tap 480 235; frames 12; tap 250 260; frames 2; tap 480 300; frames 2; tap 480 170; frames 2; tap 60 449; "
+			+ "tap 860 36; frames 3; tap 480 235; frames 12; tap 250 260; frames 2; tap 480 300; frames 2; tap 480 170; frames 1100; tap 60 449; "
 			+ string.Concat(Enumerable.Repeat("frames 200; screen; ", 15)), data);
 		JsonElement saved = JsonDocument.Parse(JsonDocument.Parse(File.ReadAllText(Path.Combine(data, "player_prefs.json"))).RootElement.GetProperty("save_game_1").GetString()).RootElement;
 		Assert.Equal(new[] { "40", "100", "4" }, new[] { "mood_percent_avarage", "toilet_dirty_avarage", "score_toilets_complaints" }.Select(f => saved.GetProperty(f).GetString()));

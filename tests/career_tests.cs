@@ -138,8 +138,8 @@ public class career_tests
 		Assert.Contains("label 40 8 419 56 44,345", game_run.last_screen(output, 1));
 		Dictionary<string, string> career = stored(landed)["save_career_0"];
 		Assert.Equal(new[] { "ready", "ESGG" }, new[] { career["c_0_0_status"], career["c_0_0_depart_ICAO"] });
-		// 30 degrees nose down: a crash; the plane is ready again at its departure and nothing is paid
-		string crashed = game_run.career(0, 32000, "flying", approach + "camera_transform_rotation_x=0.248793,camera_transform_rotation_y=0.266246,camera_transform_rotation_z=-0.071340,camera_transform_rotation_w=0.928506");
+		// 30 degrees nose down with the gear up: a crash; the plane is ready again at its departure and nothing is paid
+		string crashed = game_run.career(0, 32000, "flying", approach + "gears_state=1,camera_transform_rotation_x=0.248793,camera_transform_rotation_y=0.266246,camera_transform_rotation_z=-0.071340,camera_transform_rotation_w=0.928506");
 		output = game_run.run(go_into + "frames 200; screen; tap 480 300; frames 5; screen", crashed);
 		Assert.Contains("texture 0 0 960 600 crashed_screen", output);
 		Assert.Contains("label 40 8 419 56 32,000", game_run.last_screen(output, 1));

@@ -53,7 +53,7 @@ public class flight_tests
 		Assert.True(hud(output, "835 282") > 1000);
 		Assert.NotEqual(8, hud(output, "432 546"));
 		float[] plane = where(output, "plane_master_null"), camera = where(output, "plane_camera");
-		Assert.True(plane[1] > 60f);
+		Assert.True(plane[1] > 40f);
 		Assert.True(Math.Abs(plane[0] - camera[0]) + Math.Abs(plane[2] - camera[2]) < 15f);
 	}
 
@@ -61,7 +61,7 @@ public class flight_tests
 	public void the_autopilot_holds_and_changes_heading_and_altitude()
 	{
 		string right = string.Concat(Enumerable.Repeat("tap 565 540; frames 1; ", 30));
-		string[] output = run(game_run.take_off + "tap 50 540; frames 1; " + right + "tap 910 250; frames 1500; screen");
+		string[] output = run(game_run.take_off + "tap 50 540; frames 1; " + right + "tap 910 250; frames 1; tap 910 250; frames 1500; screen");
 		Assert.Contains("box 115 498 173 42 HDG: 038", output);
 		Assert.Contains("box 115 540 173 42 ALT: 3000", output);
 		Assert.InRange(hud(output, "432 546"), 30, 46);
@@ -106,14 +106,14 @@ public class flight_tests
 		List<string> sounds = new List<string>();
 		string[] output = game_run.run(game_run.boot + bromma + "screen; frames 350; " + game_run.take_off + string.Concat(Enumerable.Repeat("frames 200; screen; ", 20)), null, null, sounds);
 		string[] atc = output.Where(l => l.StartsWith("box 18 0 750 18  Scandinavian 23 ")).Select(l => l.Substring(33)).Distinct().ToArray();
-		Assert.Equal(new[] { "Cleared for takeoff runway 30", "Contact Stockholm Departure on 124.100", "Turn Right Heading 119" }, atc.Take(3));
+		Assert.Equal(new[] { "Cleared for takeoff runway 30", "Contact Stockholm Departure on 124.100", "Turn Right Heading 345" }, atc.Take(3));
 		// the altitude asked for is drawn at random
 		Assert.Matches("^Descend and maintain [5-9]000$", atc[3]);
 		Assert.Equal("Contact Vasteras Approach on 119.300", atc[4]);
 		// the first run's language is Spanish: its voices say the words
 		Assert.Contains("sound Sounds/sp_ines/Cleared for takeoff runway", sounds);
 		Assert.Contains("label 624 558 173 42 19 MI", output);
-		Assert.Contains("label 624 558 173 42 29 MI", output);
+		Assert.Contains("label 624 558 173 42 15 MI", output);
 	}
 
 	[Fact]
@@ -123,7 +123,7 @@ public class flight_tests
 		string data = game_run.saved_flight("camera_world_position_z=46302.91,camera_transform_y=40,camera_transform_rotation_x=0.026096,camera_transform_rotation_y=0.078432,"
 			+ "camera_transform_rotation_z=-0.002054,camera_transform_rotation_w=0.996575,current_speed=30,speed_slider=30,seatbelts_active=True");
 		// the touchdown, the throttle closed, the tower's landing clearance; a tap on the result goes to the menu=ESSB,DEPARTURE_AIRPORT_NAME=Stockholm Bromma,DEPARTURE_RUNWAY=30,DESTINATION_ICAO=ESSA,DESTINATION_AIRPORT_NAME=Stockholm Arlanda,"
-		string[] output = game_run.run(game_run.load_saved + "frames 400; tap 60 449; "
+		string[] output = game_run.run(game_run.load_saved + "frames 1500; tap 60 449; "
 			+ string.Concat(Enumerable.Repeat("frames 200; screen; ", 15)) + "tap 480 300; frames 3; screen", data);
 		Assert.Contains("box 18 0 750 18  Scandinavian 23 Contact Arlanda Tower on 118.500", output);
 		Assert.Contains("box 18 0 750 18  Scandinavian 23 Cleared to land runway 01L", output);
