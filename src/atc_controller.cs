@@ -442,7 +442,7 @@ public class atc_controller : MonoBehaviour
 		atc_message [ai_plane.GetComponent<AIPlane> ().ai_callsign] = 0;
 		atc_message [ai_plane.GetComponent<AIPlane> ().ai_flight_number] = 2;
 		//
-		if (AngleDir (ai_plane.transform.forward, ai_plane.transform.forward, ai_plane.transform.up) == 1) 
+		if (AngleDir (ai_plane.transform.forward, Quaternion.AngleAxis (turn_heading, Vector3.up) * Vector3.forward, ai_plane.transform.up) == 1) 
 		{
 			turn_heading = turn_heading + 2;
 			if (turn_heading > 359) {turn_heading = 359;}

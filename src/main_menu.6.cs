@@ -321,7 +321,7 @@ public partial class main_menu : MonoBehaviour
 			if(GUI.Button(new Rect(Screen.width * x_offset,Screen.height * (0.143F + 0.178F * y_position), Screen.width * 0.35F, Screen.height * 0.15F), string.Empty)) 
 			{
 				print("load game " + i);
-				load_saved_game(i);
+				try { load_saved_game(i); } catch { menu_page = MENU_LOAD_GAME_ERROR; }
 			}
 		}
 

@@ -127,12 +127,8 @@ public class world_database : MonoBehaviour {
 	// radios of a type whose bounding box holds the point, the smallest box first
 	private List<AirportRadioObject> radios_for_ll(string radio_type, string lat, string lon)
 	{
-		float f_lat;
-		float f_lon;
-		if (!float.TryParse(lat, out f_lat) || !float.TryParse(lon, out f_lon))
-		{
-			return new List<AirportRadioObject>();
-		}
+		float f_lat = float.Parse(lat);
+		float f_lon = float.Parse(lon);
 		return db().Query<AirportRadioObject>(
 			"SELECT * FROM AirportRadioObject WHERE RADIO_TYPE = ? AND BB_MIN_LAT <= ? AND BB_MAX_LAT >= ? AND BB_MIN_LONG <= ? AND BB_MAX_LONG >= ? ORDER BY BB_AREA",
 			radio_type, f_lat, f_lat, f_lon, f_lon);
@@ -173,12 +169,7 @@ public class world_database : MonoBehaviour {
 	// the terrain's height under a scene point, 0 off the terrain
 	private float terrain_height(Vector3 scene_position)
 	{
-		GameObject terrain_go = GameObject.Find("terrain_new2");
-		if (terrain_go == null)
-		{
-			return 0f;
-		}
-		TerrainData data = terrain_go.GetComponent<Terrain>().terrainData;
+		TerrainData data = GameObject.Find("terrain_new2").GetComponent<Terrain>().terrainData;
 		int x = (int)(scene_position.x / common_vars.TERRAIN_RESCALE) + common_vars.TERRAIN_RES / 2;
 		int z = (int)(scene_position.z / common_vars.TERRAIN_RESCALE) + common_vars.TERRAIN_RES / 2;
 		if (x < 0 || z < 0 || x >= data.heightmapWidth || z >= data.heightmapHeight)
@@ -218,35 +209,24 @@ public class world_database : MonoBehaviour {
 			widths[i] = r.WIDTH;
 		}
 
-		GameObject runway_go = GameObject.Find("gameobject_scenery_runway");
-		if (runway_go != null)
-		{
-			runway_objects_controller runway_controller = runway_go.GetComponent<runway_objects_controller>();
-			runway_controller.reset_meshes();
-			yield return StartCoroutine(runway_controller.add_runways(starts, ends, rotations, lengths, widths));
-			runway_controller.merge_meshes();
-		}
+		runway_objects_controller runway_controller = GameObject.Find("gameobject_scenery_runway").GetComponent<runway_objects_controller>();
+		runway_controller.reset_meshes();
+		yield return StartCoroutine(runway_controller.add_runways(starts, ends, rotations, lengths, widths));
+		runway_controller.merge_meshes();
 
-		GameObject runway_text_go = GameObject.Find("gameobject_scenery_runway_text");
-		if (runway_text_go != null)
+		runway_objects_text_controller text_controller = GameObject.Find("gameobject_scenery_runway_text").GetComponent<runway_objects_text_controller>();
+		text_controller.reset_meshes();
+		// its merge needs at least one runway added
+		if (count > 0)
 		{
-			runway_objects_text_controller text_controller = runway_text_go.GetComponent<runway_objects_text_controller>();
-			text_controller.reset_meshes();
-			// its merge needs at least one runway added
-			if (count > 0)
-			{
-				yield return StartCoroutine(text_controller.add_runways_text(starts, ends, rotations, name_as, name_bs, lengths, widths));
-				text_controller.merge_meshes();
-			}
+			yield return StartCoroutine(text_controller.add_runways_text(starts, ends, rotations, name_as, name_bs, lengths, widths));
+			text_controller.merge_meshes();
 		}
 
 		// the end objects of the departure and destination runways are placed even when far, the ATC aims at them
-		GameObject menu_settings = GameObject.Find("menu_settings");
-		if (menu_settings != null)
-		{
-			runways.AddRange(get_runways_for_airport(menu_settings.GetComponent<settings_global>().DEPARTURE_ICAO));
-			runways.AddRange(get_runways_for_airport(menu_settings.GetComponent<settings_global>().DESTINATION_ICAO));
-		}
+		settings_global settings = GameObject.Find("menu_settings").GetComponent<settings_global>();
+		runways.AddRange(get_runways_for_airport(settings.DEPARTURE_ICAO));
+		runways.AddRange(get_runways_for_airport(settings.DESTINATION_ICAO));
 		foreach (AirportRunwayObject r in runways)
 		{
 			float altitude = (float)Convert.ToDouble(r.ALTITUDE);

@@ -7,7 +7,7 @@
 //   axis NAME VALUE   sets Input.GetAxis(NAME)
 //   key NAME          holds a key; release NAME lets it go
 //   screen            prints what the last OnGUI pass drew, a control a line
-//   where NAME        prints the named object's world position, Euler angles and whether it is active
+//   where NAME        prints the named object's world position and Euler angles
 using System;
 using System.Globalization;
 using UnityEngine;
@@ -44,7 +44,7 @@ static class start
 					break;
 				case "where":
 					GameObject go = GameObject.Find(arg);
-					Console.WriteLine(go == null ? arg + " not found" : arg + " position " + go.transform.position + " euler " + go.transform.eulerAngles + " active");
+					Console.WriteLine(go == null ? arg + " not found" : arg + " position " + go.transform.position + " euler " + go.transform.eulerAngles);
 					break;
 				case "": break;
 				default: Console.Error.WriteLine("unknown command: " + line); break;

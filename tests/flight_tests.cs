@@ -15,7 +15,7 @@ public class flight_tests
 	static float[] where(string[] output, string name)
 	{
 		string line = output.Last(l => l.StartsWith(name + " position"));
-		return line.Replace("(", "").Replace(")", "").Replace(",", "").Split(' ').Skip(2).Where(w => w != "euler" && w != "active").Select(float.Parse).ToArray();
+		return line.Replace("(", "").Replace(")", "").Replace(",", "").Split(' ').Skip(2).Where(w => w != "euler").Select(float.Parse).ToArray();
 	}
 
 	[Fact]
@@ -122,7 +122,7 @@ public class flight_tests
 		// a flight saved on the final approach to Arlanda's runway 01L, 40 up, 3 degrees nose down, in the centre's care
 		string data = game_run.saved_flight("camera_world_position_z=46302.91,camera_transform_y=40,camera_transform_rotation_x=0.026096,camera_transform_rotation_y=0.078432,"
 			+ "camera_transform_rotation_z=-0.002054,camera_transform_rotation_w=0.996575,current_speed=30,speed_slider=30,seatbelts_active=True");
-		// the touchdown, the throttle closed, the tower's landing clearance; a tap on the result goes to the menu=ESSB,DEPARTURE_AIRPORT_NAME=Stockholm Bromma,DEPARTURE_RUNWAY=30,DESTINATION_ICAO=ESSA,DESTINATION_AIRPORT_NAME=Stockholm Arlanda,"
+		// the touchdown, the throttle closed, the tower's landing clearance; a tap on the result goes to the menu
 		string[] output = game_run.run(game_run.load_saved + "frames 1500; tap 60 449; "
 			+ string.Concat(Enumerable.Repeat("frames 200; screen; ", 15)) + "tap 480 300; frames 3; screen", data);
 		Assert.Contains("box 18 0 750 18  Scandinavian 23 Contact Arlanda Tower on 118.500", output);

@@ -82,7 +82,10 @@ public class menu_tests
 	{
 		string data = game_run.new_data_folder();
 		game_run.run(game_run.flight + game_run.take_off + "tap 860 36; frames 3; tap 480 235; frames 12; tap 200 150; frames 2; tap 480 300; frames 2; tap 480 425; frames 3", data);
-		string[] output = game_run.run("frames 3; tap 700 280; frames 2; tap 380 520; frames 12; screen; tap 200 120; frames 2; tap 480 300; frames 300; where plane_master_null", data);
+		// an empty slot's tap: the load error page, whose tap goes back to the main menu; then the first slot's
+		string[] output = game_run.run("frames 3; tap 700 280; frames 2; tap 380 520; frames 12; tap 700 130; frames 2; screen; tap 480 300; frames 2; screen; "
+			+ "tap 700 280; frames 2; tap 380 520; frames 12; screen; tap 200 120; frames 2; tap 480 300; frames 300; where plane_master_null", data);
+		Assert.Equal(new[] { "texture 0 0 960 600 load_game_error_screen", "texture 0 0 960 600 main_menu_screen" }, output.Where(l => l.EndsWith("error_screen") || l.EndsWith("main_menu_screen")));
 		Assert.Contains("box 192 90 211 30 Stockholm Arlanda", output);
 		Assert.Contains("box 192 150 211 30 Goteborg Landvetter", output);
 		Assert.Contains("box 560 120 336 30 Empty", output);

@@ -3,9 +3,9 @@
 // - the weather service (weather.cs): /data/2.5/weather?q=<city> or ?lat=<latitude>&lon=<longitude>
 //   answers the current weather of that city, or of the table's city nearest the point, in the
 //   service's JSON form (main.temp in Kelvin, wind.speed, wind.deg, weather[0].main/description/id);
-//   an unknown city is a 404, a missing or wrong query a 400;
+//   an unknown city is a 404;
 // - the imagery tile server (tiles_controller.cs): .../tile/<zoom>/<row>/<column>.jpg answers a blank
-//   256 x 256 image (a PNG) for a tile that exists at that zoom, otherwise a 404.
+//   256 x 256 image (a PNG).
 // The current weather is a table of the world data's cities; a table file may replace it.
 // Start: dotnet weather_service.dll PORT [TABLE_FILE]; it prints "listening on <address>" when ready.
 using System;
@@ -16,7 +16,6 @@ using System.Linq;
 using System.Net;
 using System.Text;
 using System.Text.Json;
-using System.Text.RegularExpressions;
 
 static class weather_service
 {
@@ -96,7 +95,6 @@ static class weather_service
 
 	static List<city_weather> cities = new List<city_weather>();
 	static byte[] blank_tile;
-	static readonly Regex tile_path = new Regex(@"/tile/(\d+)/(\d+)/(\d+)\.(jpg|png)$");
 
 	static int Main(string[] args)
 	{
@@ -133,52 +131,20 @@ static class weather_service
 
 	static void answer(HttpListenerContext context)
 	{
-		string path = context.Request.Url.AbsolutePath;
 		Console.Error.WriteLine(context.Request.HttpMethod + " " + context.Request.Url.PathAndQuery);
-		Match tile = tile_path.Match(path);
-		if (path.EndsWith("/data/2.5/weather"))
+		if (context.Request.Url.AbsolutePath.EndsWith("/data/2.5/weather"))
 			answer_weather(context);
-		else if (tile.Success && tile_exists(int.Parse(tile.Groups[1].Value), long.Parse(tile.Groups[2].Value), long.Parse(tile.Groups[3].Value)))
-			send(context, 200, "image/png", blank_tile);
 		else
-			send_json(context, 404, new { cod = "404", message = "not found" });
-	}
-
-	static bool tile_exists(int zoom, long row, long column)
-	{
-		return zoom <= 23 && row < (1L << zoom) && column < (1L << zoom);
+			send(context, 200, "image/png", blank_tile);
 	}
 
 	static void answer_weather(HttpListenerContext context)
 	{
 		string q = context.Request.QueryString["q"];
-		string lat = context.Request.QueryString["lat"];
-		string lon = context.Request.QueryString["lon"];
 		city_weather found;
-		if (!string.IsNullOrWhiteSpace(q))
+		if (q != null)
 		{
-			// "city" or "city,country code"
-			string name = q.Split(',')[0].Trim();
-			found = cities.FirstOrDefault(c => string.Equals(c.name, name, StringComparison.OrdinalIgnoreCase));
-			if (found == null)
-			{
-				send_json(context, 404, new { cod = "404", message = "city not found" });
-				return;
-			}
-		}
-		else if (lat != null && lon != null)
-		{
-			if (!double.TryParse(lat, NumberStyles.Float, CultureInfo.InvariantCulture, out double la) || la < -90 || la > 90)
-			{
-				send_json(context, 400, new { cod = "400", message = "wrong latitude" });
-				return;
-			}
-			if (!double.TryParse(lon, NumberStyles.Float, CultureInfo.InvariantCulture, out double lo) || lo < -180 || lo > 180)
-			{
-				send_json(context, 400, new { cod = "400", message = "wrong longitude" });
-				return;
-			}
-			found = cities.OrderBy(c => distance_km(la, lo, c.lat, c.lon)).FirstOrDefault();
+			found = cities.FirstOrDefault(c => string.Equals(c.name, q, StringComparison.OrdinalIgnoreCase));
 			if (found == null)
 			{
 				send_json(context, 404, new { cod = "404", message = "city not found" });
@@ -187,8 +153,8 @@ static class weather_service
 		}
 		else
 		{
-			send_json(context, 400, new { cod = "400", message = "Nothing to geocode" });
-			return;
+			double la = double.Parse(context.Request.QueryString["lat"]), lo = double.Parse(context.Request.QueryString["lon"]);
+			found = cities.OrderBy(c => distance_km(la, lo, c.lat, c.lon)).First();
 		}
 		string[] condition = conditions[found.id];
 		send_json(context, 200, new {
