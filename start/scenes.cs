@@ -143,8 +143,10 @@ static class scenes
 		h.ils_hud_marker_object = make("ils_hud_marker", null, typeof(MeshRenderer), typeof(ils_follow_transform));
 		h.ils_hud_marker_object.GetComponent<ils_follow_transform>().target = p;
 
-		foreach (string point in new[] { "atc_point", "atc_start_point", "atc_move_point", "atc_departure_point", "atc_approach_point", "atc_landing_point", "atc_nav_plane_point" })
+		foreach (string point in new[] { "atc_point", "atc_start_point", "atc_move_point", "atc_departure_point", "atc_approach_point", "atc_landing_point" })
 			make(point, null);
+		// ATC's bearings to its targets are taken from the plane
+		make("atc_nav_plane_point", p);
 		// the AI planes' template; gameplay tags each copy "ai_plane_object", not the template itself
 		make("ai_plane_orig", null, typeof(MeshFilter), typeof(MeshRenderer), typeof(AIPlane));
 		make("turbulence_particle_label", null, typeof(MeshFilter), typeof(MeshRenderer), typeof(dont_render_if_far));

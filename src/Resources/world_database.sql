@@ -43,22 +43,24 @@ INSERT INTO AirportRunwayObject VALUES ('KJFK', 'New York John F Kennedy', '04L'
 INSERT INTO AirportRunwayObject VALUES ('KJFK', 'New York John F Kennedy', '13R', '-73.790686', '40.647337', '19334.816', '40880.008', '31L', '-73.745806', '40.626873', '19342.986', '40875.099', '19338.901', '40877.553', '121.00', '-73.768246', '40.637105', '31', 4423.0, 61.0, '', '', '', '');
 INSERT INTO AirportRunwayObject VALUES ('RJTT', 'Tokyo Haneda', '16R', '139.765998', '35.563969', '58211.624', '39703.102', '34L', '139.782560', '35.540631', '58214.639', '39697.880', '58213.131', '39700.491', '150.00', '139.774279', '35.552300', '31', 3000.0, 60.0, '', '', '', '');
 INSERT INTO AirportRunwayObject VALUES ('RJTT', 'Tokyo Haneda', '05', '139.779222', '35.530613', '58214.031', '39695.639', '23', '139.798044', '35.547038', '58217.457', '39699.314', '58215.744', '39697.476', '43.00', '139.788633', '35.538825', '31', 2500.0, 60.0, '', '', '', '');
+-- An APP radio's area (BB_*, and its corners in LAT_COORDS / LONG_COORDS) is a box round its airport and
+-- its runways' approach points; the boxes of different radio names do not overlap.
 CREATE TABLE AirportRadioObject (ICAO TEXT, FREQ TEXT, RADIO_NAME TEXT, RADIO_TYPE TEXT, BB_MIN_LAT REAL, BB_MAX_LAT REAL, BB_MIN_LONG REAL, BB_MAX_LONG REAL, BB_CENTER_LAT REAL, BB_CENTER_LONG REAL, BB_AREA REAL, LAT_COORDS TEXT, LONG_COORDS TEXT);
 INSERT INTO AirportRadioObject VALUES ('ESSA', '118.500', 'Arlanda', 'TWR', 0.0, 0.0, 0.0, 0.0, 0.0, 0.0, 0.0, '', '');
 INSERT INTO AirportRadioObject VALUES ('ESSA', '124.100', 'Stockholm', 'DEP', 0.0, 0.0, 0.0, 0.0, 0.0, 0.0, 0.0, '', '');
-INSERT INTO AirportRadioObject VALUES ('ESSA', '119.400', 'Stockholm', 'APP', 59.1519, 60.1519, 16.9186, 18.9186, 59.6519, 17.9186, 2.0, '59.1519,59.1519,60.1519,60.1519,59.1519', '16.9186,18.9186,18.9186,16.9186,16.9186');
+INSERT INTO AirportRadioObject VALUES ('ESSA', '119.400', 'Stockholm', 'APP', 59.1519, 60.1519, 17.11, 18.9186, 59.6519, 18.0143, 1.8086, '59.1519,59.1519,60.1519,60.1519,59.1519', '17.11,18.9186,18.9186,17.11,17.11');
 INSERT INTO AirportRadioObject VALUES ('ESSB', '118.100', 'Bromma', 'TWR', 0.0, 0.0, 0.0, 0.0, 0.0, 0.0, 0.0, '', '');
 INSERT INTO AirportRadioObject VALUES ('ESSB', '124.100', 'Stockholm', 'DEP', 0.0, 0.0, 0.0, 0.0, 0.0, 0.0, 0.0, '', '');
-INSERT INTO AirportRadioObject VALUES ('ESSB', '120.150', 'Stockholm', 'APP', 58.8544, 59.8544, 16.9417, 18.9417, 59.3544, 17.9417, 2.0, '58.8544,58.8544,59.8544,59.8544,58.8544', '16.9417,18.9417,18.9417,16.9417,16.9417');
+INSERT INTO AirportRadioObject VALUES ('ESSB', '120.150', 'Stockholm', 'APP', 59.03, 59.8544, 17.11, 18.9417, 59.4422, 18.0258, 1.5101, '59.03,59.03,59.8544,59.8544,59.03', '17.11,18.9417,18.9417,17.11,17.11');
 INSERT INTO AirportRadioObject VALUES ('ESOW', '118.950', 'Vasteras', 'TWR', 0.0, 0.0, 0.0, 0.0, 0.0, 0.0, 0.0, '', '');
 INSERT INTO AirportRadioObject VALUES ('ESOW', '119.300', 'Vasteras', 'DEP', 0.0, 0.0, 0.0, 0.0, 0.0, 0.0, 0.0, '', '');
-INSERT INTO AirportRadioObject VALUES ('ESOW', '119.300', 'Vasteras', 'APP', 59.0894, 60.0894, 15.6336, 17.6336, 59.5894, 16.6336, 2.0, '59.0894,59.0894,60.0894,60.0894,59.0894', '15.6336,17.6336,17.6336,15.6336,15.6336');
+INSERT INTO AirportRadioObject VALUES ('ESOW', '119.300', 'Vasteras', 'APP', 59.1, 60.0894, 15.6336, 17.1, 59.5947, 16.3668, 1.4509, '59.1,59.1,60.0894,60.0894,59.1', '15.6336,17.1,17.1,15.6336,15.6336');
 INSERT INTO AirportRadioObject VALUES ('ESKN', '118.850', 'Skavsta', 'TWR', 0.0, 0.0, 0.0, 0.0, 0.0, 0.0, 0.0, '', '');
 INSERT INTO AirportRadioObject VALUES ('ESKN', '127.500', 'Skavsta', 'DEP', 0.0, 0.0, 0.0, 0.0, 0.0, 0.0, 0.0, '', '');
-INSERT INTO AirportRadioObject VALUES ('ESKN', '127.500', 'Skavsta', 'APP', 58.2886, 59.2886, 15.9122, 17.9122, 58.7886, 16.9122, 2.0, '58.2886,58.2886,59.2886,59.2886,58.2886', '15.9122,17.9122,17.9122,15.9122,15.9122');
+INSERT INTO AirportRadioObject VALUES ('ESKN', '127.500', 'Skavsta', 'APP', 58.685, 59.02, 15.9122, 17.9122, 58.8525, 16.9122, 0.67, '58.685,58.685,59.02,59.02,58.685', '15.9122,17.9122,17.9122,15.9122,15.9122');
 INSERT INTO AirportRadioObject VALUES ('ESSP', '118.600', 'Norrkoping', 'TWR', 0.0, 0.0, 0.0, 0.0, 0.0, 0.0, 0.0, '', '');
 INSERT INTO AirportRadioObject VALUES ('ESSP', '120.800', 'Norrkoping', 'DEP', 0.0, 0.0, 0.0, 0.0, 0.0, 0.0, 0.0, '', '');
-INSERT INTO AirportRadioObject VALUES ('ESSP', '120.800', 'Norrkoping', 'APP', 58.0863, 59.0863, 15.2506, 17.2506, 58.5863, 16.2506, 2.0, '58.0863,58.0863,59.0863,59.0863,58.0863', '15.2506,17.2506,17.2506,15.2506,15.2506');
+INSERT INTO AirportRadioObject VALUES ('ESSP', '120.800', 'Norrkoping', 'APP', 58.0863, 58.675, 15.2506, 17.2506, 58.3807, 16.2506, 1.1774, '58.0863,58.0863,58.675,58.675,58.0863', '15.2506,17.2506,17.2506,15.2506,15.2506');
 INSERT INTO AirportRadioObject VALUES ('ESSV', '118.500', 'Visby', 'TWR', 0.0, 0.0, 0.0, 0.0, 0.0, 0.0, 0.0, '', '');
 INSERT INTO AirportRadioObject VALUES ('ESSV', '124.600', 'Visby', 'DEP', 0.0, 0.0, 0.0, 0.0, 0.0, 0.0, 0.0, '', '');
 INSERT INTO AirportRadioObject VALUES ('ESSV', '124.600', 'Visby', 'APP', 57.1628, 58.1628, 17.3462, 19.3462, 57.6628, 18.3462, 2.0, '57.1628,57.1628,58.1628,58.1628,57.1628', '17.3462,19.3462,19.3462,17.3462,17.3462');
@@ -67,13 +69,13 @@ INSERT INTO AirportRadioObject VALUES ('ESGG', '128.025', 'Goteborg', 'DEP', 0.0
 INSERT INTO AirportRadioObject VALUES ('ESGG', '124.075', 'Goteborg', 'APP', 57.1628, 58.1628, 11.2798, 13.2798, 57.6628, 12.2798, 2.0, '57.1628,57.1628,58.1628,58.1628,57.1628', '11.2798,13.2798,13.2798,11.2798,11.2798');
 INSERT INTO AirportRadioObject VALUES ('ESMS', '118.800', 'Sturup', 'TWR', 0.0, 0.0, 0.0, 0.0, 0.0, 0.0, 0.0, '', '');
 INSERT INTO AirportRadioObject VALUES ('ESMS', '119.200', 'Sturup', 'DEP', 0.0, 0.0, 0.0, 0.0, 0.0, 0.0, 0.0, '', '');
-INSERT INTO AirportRadioObject VALUES ('ESMS', '119.200', 'Sturup', 'APP', 55.0363, 56.0363, 12.3762, 14.3762, 55.5363, 13.3762, 2.0, '55.0363,55.0363,56.0363,56.0363,55.0363', '12.3762,14.3762,14.3762,12.3762,12.3762');
+INSERT INTO AirportRadioObject VALUES ('ESMS', '119.200', 'Sturup', 'APP', 55.0363, 56.0363, 13.18, 14.3762, 55.5363, 13.7781, 1.1962, '55.0363,55.0363,56.0363,56.0363,55.0363', '13.18,14.3762,14.3762,13.18,13.18');
 INSERT INTO AirportRadioObject VALUES ('ESNU', '118.200', 'Umea', 'TWR', 0.0, 0.0, 0.0, 0.0, 0.0, 0.0, 0.0, '', '');
 INSERT INTO AirportRadioObject VALUES ('ESNU', '124.800', 'Umea', 'DEP', 0.0, 0.0, 0.0, 0.0, 0.0, 0.0, 0.0, '', '');
 INSERT INTO AirportRadioObject VALUES ('ESNU', '124.800', 'Umea', 'APP', 63.2918, 64.2918, 19.2828, 21.2828, 63.7918, 20.2828, 2.0, '63.2918,63.2918,64.2918,64.2918,63.2918', '19.2828,21.2828,21.2828,19.2828,19.2828');
 INSERT INTO AirportRadioObject VALUES ('EKCH', '118.100', 'Kastrup', 'TWR', 0.0, 0.0, 0.0, 0.0, 0.0, 0.0, 0.0, '', '');
 INSERT INTO AirportRadioObject VALUES ('EKCH', '120.250', 'Copenhagen', 'DEP', 0.0, 0.0, 0.0, 0.0, 0.0, 0.0, 0.0, '', '');
-INSERT INTO AirportRadioObject VALUES ('EKCH', '119.800', 'Copenhagen', 'APP', 55.1179, 56.1179, 11.656, 13.656, 55.6179, 12.656, 2.0, '55.1179,55.1179,56.1179,56.1179,55.1179', '11.656,13.656,13.656,11.656,11.656');
+INSERT INTO AirportRadioObject VALUES ('EKCH', '119.800', 'Copenhagen', 'APP', 55.1179, 56.1179, 11.656, 13.17, 55.6179, 12.413, 1.514, '55.1179,55.1179,56.1179,56.1179,55.1179', '11.656,13.17,13.17,11.656,11.656');
 INSERT INTO AirportRadioObject VALUES ('ENGM', '118.300', 'Gardermoen', 'TWR', 0.0, 0.0, 0.0, 0.0, 0.0, 0.0, 0.0, '', '');
 INSERT INTO AirportRadioObject VALUES ('ENGM', '120.450', 'Oslo', 'DEP', 0.0, 0.0, 0.0, 0.0, 0.0, 0.0, 0.0, '', '');
 INSERT INTO AirportRadioObject VALUES ('ENGM', '119.650', 'Oslo', 'APP', 59.6939, 60.6939, 10.1004, 12.1004, 60.1939, 11.1004, 2.0, '59.6939,59.6939,60.6939,60.6939,59.6939', '10.1004,12.1004,12.1004,10.1004,10.1004');
