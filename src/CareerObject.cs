@@ -57,7 +57,7 @@ public class CareerObject
 		get { return _world_clock; }
 		// The value is in minutes since midnight, and any value of 1440 or more becomes 0 (1500
 		// gives 0, not 60). Example: 754 minutes with zone 2 gives hour 12 and minutes 34, shown
-		// as 14:34.
+		// as 14:34; the shown hour wraps round the day, so 1380 with zone 2 is shown as 1:00.
 		set {
 			_world_clock = value;
 			if (_world_clock >= 1440) {
@@ -70,7 +70,7 @@ public class CareerObject
 			if (_minutes.Length==1) {
 				_minutes = "0" + _minutes;
 			}
-			world_clock_str = (_hour + world_clock_zone).ToString() + ":" + _minutes;
+			world_clock_str = ((_hour + world_clock_zone + 24) % 24).ToString() + ":" + _minutes;
 		}
 	}
 	/// <summary>
@@ -134,8 +134,8 @@ public class CareerObject
 		return planes_world_target_position_cache[plane_index];
 	}
 	/// <summary>
-	/// Replaces every list with a new empty one and restores the starting values: 50000 money,
-	/// noon, reputation 50 and the given career index.
+	/// Replaces every list with a new empty one and restores the starting values: no planes, 50000
+	/// money, noon, reputation 50 and the given career index.
 	/// </summary>
 	public void setup_default(int index)
 	{
@@ -146,6 +146,7 @@ public class CareerObject
 		career_planes = new List<Dictionary<string, string>>();
 		planes_map_textures = new List<Texture2D>();
 		planes_menumap_current_position_cache = new List<Vector2>();
+		num_planes = 0;
 		//Set default values, like money and time of day.
 		pengar = 50000;
 		world_clock = 12 * 60;

@@ -80,6 +80,19 @@ public class career_tests
 	}
 
 	[Fact]
+	public void a_flight_planned_at_night_where_the_plane_stands_sells_a_quarter_less()
+	{
+		// 21:30 on the world clock is 23:30 at Arlanda, two zones east: night; noon there is day
+		string plan = first_plane + "tap 770 530; frames 2; tap 200 70; frames 2; tap 200 215; frames 1; type Goteborg; frames 3; tap 700 110; frames 2; tap 880 540; frames 2; tap 820 540; frames 3";
+		string day = game_run.career(0, 32000, "ready"), night = game_run.career(0, 32000, "ready", "", 1290);
+		game_run.run(plan, day);
+		game_run.run(plan, night);
+		System.Func<string, string, int> stored_field = (data, field) => int.Parse(stored(data)["save_career_0"]["c_0_0_" + field]);
+		// the same seed draws the same weather: only the night's quarter of the 36 seats' tickets differs
+		Assert.InRange(stored_field(day, "final_sales") - stored_field(night, "final_sales") - stored_field(day, "price_per_ticket") * 36 / 4, -1, 1);
+	}
+
+	[Fact]
 	public void destinations_too_dear_are_marked_and_cannot_be_confirmed()
 	{
 		string data = game_run.career(0, 1000, "ready");

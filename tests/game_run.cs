@@ -61,10 +61,10 @@ static class game_run
 
 	// A data folder whose PlayerPrefs hold a career as the game writes it (CareerObject.json_string), with a Saab 340 of
 	// SAS flight 23 at Stockholm Arlanda planned to Goteborg Landvetter in the given status, when one is given; fields
-	// "key=value" change the plane's
-	public static string career(int slot, long money, string status = null, string changes = "")
+	// "key=value" change the plane's; the world clock in minutes (noon)
+	public static string career(int slot, long money, string status = null, string changes = "", int clock = 720)
 	{
-		Dictionary<string, string> career = fields("pengar=" + money + ",world_clock=720,career_index=" + slot + ",reputation=50,num_planes=" + (status == null ? "0" : "1"));
+		Dictionary<string, string> career = fields("pengar=" + money + ",world_clock=" + clock + ",career_index=" + slot + ",reputation=50,num_planes=" + (status == null ? "0" : "1"));
 		if (status != null)
 			foreach (KeyValuePair<string, string> f in fields("airline=Scandinavian Airlines,flight_number=23,MY_KEY=Saab340,depart_ICAO=ESSA,dest_icao=ESGG,heading=000,final_sales=0,"
 				+ "world_current_x=36029,world_current_y=46378,world_target_x=35003,world_target_y=45681,flight_free_food=true,flight_free_drinks=true,flight_auto_toilet=true,"
