@@ -118,10 +118,12 @@ public class AIPlane : MonoBehaviour
 	{
 		transform.Translate(10.0f * Time.deltaTime * Vector3.forward);
 
-		// The difference in degrees between the current yaw and the target. Within 2 degrees
-		// either side, the heading is left alone. Example: yaw 90 with a target of 45 gives 45, so
-		// the plane turns the negative way.
+		// The difference in degrees between the current yaw and the target, taken the short way
+		// round (-180 to 180). Within 2 degrees either side, the heading is left alone. Example: yaw
+		// 90 with a target of 45 gives 45, and yaw 10 with a target of 350 gives 20, so the plane
+		// turns the negative way.
 		float dif_angle = transform.eulerAngles.y - target_heading;
+		if (dif_angle > 180) { dif_angle -= 360; } else if (dif_angle < -180) { dif_angle += 360; }
 		if (dif_angle > 2) {
 			transform.RotateAround(Vector3.up, -0.2f * Time.deltaTime);
 		} else if (dif_angle < -2) {

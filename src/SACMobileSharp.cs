@@ -206,15 +206,27 @@ public class SACMobileSharp : MonoBehaviour {
 				prop_slow_right.GetComponent<Renderer>().enabled = false;
 				prop_slow_left.GetComponent<Renderer>().enabled = false;
 				
-				prop_fast_left.GetComponent<Renderer>().enabled = true;
-				prop_fast_right.GetComponent<Renderer>().enabled = true;
+				if(prop_fast_right != null) {
+					prop_fast_left.GetComponent<Renderer>().enabled = true;
+					prop_fast_right.GetComponent<Renderer>().enabled = true;
+				}
+			} else {
+				prop_slow_right.GetComponent<Renderer>().enabled = true;
+				prop_slow_left.GetComponent<Renderer>().enabled = true;
+				
+				if(prop_fast_right != null) {
+					prop_fast_left.GetComponent<Renderer>().enabled = false;
+					prop_fast_right.GetComponent<Renderer>().enabled = false;
+				}
 			}
 			
 			prop_slow_right.RotateAround(prop_slow_right.forward, 5.0f * ((current_speed + 10.0f) / MaxSpeed));
 			prop_slow_left.RotateAround(prop_slow_left.forward, 5.0f * ((current_speed + 10.0f) / MaxSpeed));
 			
-			prop_fast_left.RotateAround(prop_fast_left.forward, 5.0f);
-			prop_fast_right.RotateAround(prop_fast_right.forward, 5.0f);
+			if(prop_fast_right != null) {
+				prop_fast_left.RotateAround(prop_fast_left.forward, 5.0f);
+				prop_fast_right.RotateAround(prop_fast_right.forward, 5.0f);
+			}
 			
 			aileron_right.localEulerAngles = new Vector3(roll, aileron_right.localEulerAngles.y, aileron_right.localEulerAngles.z); 
         }
@@ -329,7 +341,7 @@ public class SACMobileSharp : MonoBehaviour {
 					if(roll != 0.0f) {
 				
 						Vector3 trans = transform.localEulerAngles;
-						if(trans.x < 0.0f) {
+						if(trans.x > 180.0f) {
 				
 							pitch *= 0.7f;
 						}
@@ -347,7 +359,7 @@ public class SACMobileSharp : MonoBehaviour {
 				if(roll != 0.0f) {
 					
 					Vector3 trans = transform.localEulerAngles;
-					if(trans.x < 0.0f) {
+					if(trans.x > 180.0f) {
 						
 						pitch *= this.current_speed / MaxSpeed;
 					}

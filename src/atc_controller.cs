@@ -220,7 +220,8 @@ public class atc_controller : MonoBehaviour
 		atc_sub_state = menu_settings.GetComponent<settings_global>().ATC_SUB_STATE;
 		//
 		AirportRunwayObject dep_runway = db_manager.GetComponent<world_database>().get_runways_for_airport(departure_icao)[0];
-		AirportRunwayObject dest_runway = db_manager.GetComponent<world_database>().get_runways_for_airport(destination_icao)[0];
+		List<AirportRunwayObject> dest_runways = db_manager.GetComponent<world_database>().get_runways_for_airport(destination_icao);
+		AirportRunwayObject dest_runway = dest_runways.Count > 0 ? dest_runways[0] : dep_runway;
 		//
 		Vector2 pos1 = new Vector2((float)Convert.ToDouble(dep_runway.XA), (float)Convert.ToDouble(dep_runway.YA));
 		Vector2 pos2 = new Vector2((float)Convert.ToDouble(dest_runway.XA), (float)Convert.ToDouble(dest_runway.YA));
@@ -1050,7 +1051,7 @@ public class atc_controller : MonoBehaviour
 							{
 								if(common_vars.simulation_active==false) {break;}
 								yield return new WaitForFixedUpdate();
-								if (AR_CON.ICAO == ai_atc_icao && AR_CON.RADIO_TYPE == current_atc_type) 
+								if (AR_CON.ICAO == ai_atc_icao && radio_type_dict [AR_CON.RADIO_TYPE] == current_atc_type) 
 								{
 									print ("still " + ai_atc_icao);
 									break;
@@ -1332,8 +1333,8 @@ public class atc_controller : MonoBehaviour
 										//
 										Vector2 point = new Vector2(ll [0], ll [1]);
 										//
-										float[] x_coords = Array.ConvertAll (AR_CON.LAT_COORDS.Split (new char[]{ ',' }), float.Parse);
-										float[] y_coords = Array.ConvertAll (AR_CON.LONG_COORDS.Split (new char[]{ ',' }), float.Parse);
+										float[] x_coords = Array.ConvertAll (AR_CON.LAT_COORDS.Split (new char[]{ ',' }), c => float.Parse (c, System.Globalization.CultureInfo.InvariantCulture));
+										float[] y_coords = Array.ConvertAll (AR_CON.LONG_COORDS.Split (new char[]{ ',' }), c => float.Parse (c, System.Globalization.CultureInfo.InvariantCulture));
 										int polySides = x_coords.Length;
 										int j = polySides - 1;
 										//

@@ -118,6 +118,16 @@ public class flight_tests
 	}
 
 	[Fact]
+	public void a_saved_flight_with_no_destination_still_hears_the_centre()
+	{
+		// a flight saved 300 up, heading north in the centre's care, with its destination left empty
+		string data = game_run.saved_flight("camera_world_position_z=46002.91,camera_transform_y=300,camera_transform_rotation_x=0,camera_transform_rotation_y=0,camera_transform_rotation_z=0,"
+			+ "camera_transform_rotation_w=1,current_speed=50,speed_slider=50,seatbelts_active=True,DESTINATION_ICAO=,DESTINATION_AIRPORT_NAME=");
+		string[] output = game_run.run(game_run.load_saved + string.Concat(Enumerable.Repeat("frames 200; screen; ", 15)), data);
+		Assert.Contains(output, l => l.StartsWith("box 18 0 750 18  Scandinavian 23 "));
+	}
+
+	[Fact]
 	public void a_landing_at_the_destination_shows_the_result_and_goes_back_to_the_menu()
 	{
 		// a flight saved on the final approach to Arlanda's runway 01L, 40 up, 3 degrees nose down, in the centre's care
@@ -149,6 +159,24 @@ public class flight_tests
 		// an AI flight reports to the centre, in a voice drawn at random
 		Assert.Contains("checking KLM 16", sounds);
 		Assert.Contains(sounds, s => s.StartsWith("sound Sounds/sp_") && s.EndsWith("/KLM"));
+	}
+
+	[Fact]
+	public void an_ai_plane_turns_the_short_way_round_to_a_new_heading()
+	{
+		// with this seed the centre gives the first AI plane, some 200 seconds on, a heading 71 degrees to its left across north
+		string[] output = game_run.run(game_run.boot + bromma + "frames 350; " + game_run.take_off + string.Concat(Enumerable.Repeat("where ai_plane_orig(Clone); frames 50; ", 240)),
+			null, new Dictionary<string, string> { ["RANDOM_SEED"] = "8" });
+		float[][] at = output.Select(l => where(new[] { l }, "ai_plane_orig(Clone)")).ToArray();
+		// its turn each second summed while it turns one way; a jump of place is another plane found
+		float turn = 0, most = 0;
+		for (int i = 1; i < at.Length; i++)
+		{
+			float d = (at[i][4] - at[i - 1][4] + 540) % 360 - 180;
+			turn = Math.Abs(at[i][0] - at[i - 1][0]) + Math.Abs(at[i][2] - at[i - 1][2]) > 30 || d * turn < 0 || Math.Abs(d) < 0.5f ? d : turn + d;
+			most = Math.Max(most, Math.Abs(turn));
+		}
+		Assert.InRange(most, 30, 180);
 	}
 
 	[Fact]
