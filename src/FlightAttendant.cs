@@ -48,6 +48,7 @@ public class FlightAttendant
         else
         {
             button_new_pos_y = start_point_x - ((index - 5) * 64f);
+            button_pos_y -= 48f;
         }
 
         button_position = new Vector2(button_new_pos_y, button_pos_y);

@@ -415,7 +415,7 @@ public class gameplay : MonoBehaviour
                                         }
                                     }     
                                     if(crowded){
-                                        break;
+                                        continue;
                                     }
                                     
                                     // Pick a language spoken by one of the flight attendants
