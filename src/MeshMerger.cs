@@ -44,7 +44,7 @@ public class MeshMerger : MonoBehaviour
 			combinedUvs += mf.mesh.uv.Length;
 			
 			// Takes the material of the first filter whose object has a Renderer.
-			if (material == null) 
+			if (material == null && mf.gameObject.GetComponent<Renderer>()) 
 			{
 				material = mf.gameObject.GetComponent<Renderer>().material;
 			}
@@ -120,6 +120,13 @@ public class MeshMerger : MonoBehaviour
 		mesh.uv = newUvs;
 		mesh.triangles = newTris;
 		mesh.bindposes = bp;
+		
+		// An object holds one Renderer: a MeshRenderer of its own goes before the
+		// SkinnedMeshRenderer is added.
+		if (GetComponent<MeshRenderer>())
+		{
+			DestroyImmediate(GetComponent<MeshRenderer>());
+		}
 		
 		// Combined mesh and bone list are assigned together, in the order of the filters.
 		SkinnedMeshRenderer newSkinnedMeshRenderer = gameObject.AddComponent(typeof(SkinnedMeshRenderer)) as SkinnedMeshRenderer;

@@ -181,9 +181,13 @@ public class runway_objects_controller : MonoBehaviour {
 
 
                 current_gameobject_runway.GetComponent<MeshFilter>().mesh.CombineMeshes(meshes_combines_runway.ToArray(), true);
+                // the runways' copies of the mesh are combined, so they go
+                foreach(CombineInstance combine in meshes_combines_runway) {
+                    Destroy(combine.mesh);
+                }
                 // reset center position
                 current_gameobject_runway.transform.position = new Vector3(0f, 0f, 0f);
-                current_gameobject_runway.transform.rotation = new Quaternion(0f, 0f, 0f, 0f);
+                current_gameobject_runway.transform.rotation = new Quaternion(0f, 0f, 0f, 1f);
             } catch {} 
         }
     }

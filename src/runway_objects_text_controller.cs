@@ -156,7 +156,6 @@ public class runway_objects_text_controller: MonoBehaviour
 				runway_max_z = loaded_runway_markers_meshfilter.mesh.vertices[i].z;
 			}
 		}
-		uvs_runways.AddRange(loaded_runway_markers_meshfilter.mesh.uv);
 		combine.mesh = (Mesh)Instantiate(loaded_runway_markers_meshfilter.mesh);
 		combine.mesh.vertices = loaded_runway_markers_meshfilter.mesh.vertices;
 		// scale to runway length
@@ -231,7 +230,8 @@ public class runway_objects_text_controller: MonoBehaviour
 
 		    runway_lights_prefab.transform.localScale = new Vector3(1f, 1f, scale_factor);
 	    }
-    	// now that mesh is done, add it to the runway markings
+    	// now that mesh is done, add it to the runway markings, with its uvs in the combined meshes' order
+    	uvs_runways.AddRange(loaded_runway_markers_meshfilter.mesh.uv);
     	meshes_combines_runway.Add(combine);
 
     	// does is still have capacity? if not, merge and create a new mesh
@@ -251,6 +251,11 @@ public class runway_objects_text_controller: MonoBehaviour
 			{
 			    current_gameobject_runway.GetComponent<MeshFilter>().mesh = new Mesh ();
 			    current_gameobject_runway.GetComponent<MeshFilter>().mesh.CombineMeshes( meshes_combines_runway.ToArray(), true);
+				// the markers' and texts' copies of their meshes are combined, so they go
+				foreach (CombineInstance combine in meshes_combines_runway)
+				{
+					Destroy (combine.mesh);
+				}
 			    
 			    current_gameobject_runway.GetComponent<MeshFilter>().mesh.uv = uvs_runways.ToArray();
 				current_gameobject_runway.GetComponent<MeshFilter>().mesh.RecalculateBounds();
@@ -258,7 +263,7 @@ public class runway_objects_text_controller: MonoBehaviour
 				Mesh mesh_runway = current_gameobject_runway.GetComponent<MeshFilter>().mesh;
 
 				current_gameobject_runway.transform.position = new Vector3 (0f, 0.06f, 0f);
-				current_gameobject_runway.transform.rotation = new Quaternion (0f,0f,0f,0f);
+				current_gameobject_runway.transform.rotation = new Quaternion (0f,0f,0f,1f);
 
 				Transform trans_runway = current_gameobject_runway.GetComponent<Transform>();
 

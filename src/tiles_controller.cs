@@ -198,7 +198,7 @@ public class tiles_controller : MonoBehaviour {
 			
 			if(Directory.Exists(current_resolution_folder)){
 				
-				for(int i=0;i < 256;i++){
+				for(int i=0;i < int.Parse(tile_directory);i++){
 					
 					string current_row_directory = current_resolution_folder + i.ToString();					
 					if(Directory.Exists(current_row_directory)){
@@ -316,7 +316,7 @@ public class tiles_controller : MonoBehaviour {
 			  
 			  Texture2D myTexture = www.texture;
 			  
-			  if(www.texture != null){
+			  if(myTexture != null){
 				 
 				 Directory.CreateDirectory(Path.GetDirectoryName(tile_cache_path));
 				 File.WriteAllBytes(tile_cache_path, myTexture.EncodeToPNG()); 
@@ -408,7 +408,7 @@ public class tiles_controller : MonoBehaviour {
 							  Debug.LogError("local: "+tile_cache_path);
 							}else if(www.texture == null){
 								if(File.Exists(tile_cache_path)){
-									u--;
+									v--;
 									File.Delete(tile_cache_path);
 								}
 							}
@@ -423,7 +423,7 @@ public class tiles_controller : MonoBehaviour {
 								  
 								Debug.Log("bad size "+tile_cache_path+" "+sat_tile_texture.width);
 								if(File.Exists(tile_cache_path)){
-									u--;
+									v--;
 									total_count--;
 									File.Delete(tile_cache_path);
 								}
@@ -464,6 +464,7 @@ public class tiles_controller : MonoBehaviour {
 							  try{
 								  pixels = sat_tile_texture.GetPixels(copy_start_x,copy_start_y,copy_width,copy_height);
 							  }catch{
+								  Destroy(sat_tile_texture);
 								  continue;
 							  }
 
@@ -491,7 +492,7 @@ public class tiles_controller : MonoBehaviour {
 				} else if(u_x == 0 && v_y == 1) {
 					terrain_splats[count].tileOffset = new Vector2(-12,0);
 				} else if(u_x == 1 && v_y == 1) {
-					terrain_splats[count].tileOffset = new Vector2(0,12);
+					terrain_splats[count].tileOffset = new Vector2(0,0);
 				}
 				
 				terrain_splats[count].tileSize =  new Vector2(((common_vars.TERRAIN_RES/2) * common_vars.TERRAIN_RESCALE), ((common_vars.TERRAIN_RES /2) * common_vars.TERRAIN_RESCALE));

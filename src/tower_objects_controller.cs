@@ -56,7 +56,7 @@ public class tower_objects_controller : MonoBehaviour
 			
 			Mesh mesh = current_gameobject_tower.GetComponent<MeshFilter>().mesh;
 			current_gameobject_tower.transform.position = new Vector3(0, 0, 0);
-			current_gameobject_tower.transform.rotation = new Quaternion(0, 0, 0, 0);
+			current_gameobject_tower.transform.rotation = new Quaternion(0, 0, 0, 1);
 		}
 		
 	}

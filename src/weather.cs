@@ -48,8 +48,8 @@ private Weather_Object current_weather;
 private Dictionary<string,List<int>> sky_code_dict;
 
 /// <summary>
-/// Set once a reply parses; weather_update uses it to skip the position request after the city
-/// request has succeeded.
+/// Cleared by each weather_update and set once a reply parses; weather_update uses it to skip the
+/// position request after the city request has succeeded.
 /// </summary>
 private bool have_weather_data;
 
@@ -159,12 +159,12 @@ void OnDestroy()
 }
 
 /// <summary>
-/// Level 1 loads the light rain clip and level 2 the heavy one, looping; a clip that fails to load
-/// leaves the stopped source silent.
+/// The rain playing is stopped first. Level 1 loads the light rain clip and level 2 the heavy one,
+/// looping; level 0, or a clip that fails to load, leaves the stopped source silent.
 /// </summary>
 void set_weather_sounds()
 {
-	if (rain > 0 && rain_audio_source.isPlaying == true)
+	if (rain_audio_source.isPlaying == true)
 	{
 		rain_audio_source.Stop();
 	}
@@ -284,11 +284,12 @@ void Start()
 /// <summary>
 /// Picks the weather source, fills current_weather, then waits on create_weather to build the
 /// effects. For internet weather it asks first by the nearest city name, then by the camera's
-/// latitude and longitude if no reply has ever parsed.
+/// latitude and longitude if no reply to this update has parsed.
 /// </summary>
 public IEnumerator weather_update()
 {
 	current_weather = null;
+	have_weather_data = false;
 
 	if (menu_settings.GetComponent<settings_global>().USE_INTERNET_WEATHER == true)
 	{
@@ -520,9 +521,9 @@ void update_skybox_graphics()
 
 /// <summary>
 /// Searches outward from the camera heading, one degree at a time in both directions, and uses the
-/// first side that forms a listed heading, checking the upward side first. Example: for heading
-/// 100, steps 0 to 9 miss, and at step 10 "110" misses while "090" matches, so the 090 colour is
-/// used.
+/// first side that forms a listed heading, checking the upward side (past 359 to 000) first. Example:
+/// for heading 100, steps 0 to 9 miss, and at step 10 "110" misses while "090" matches, so the 090
+/// colour is used.
 /// </summary>
 public void get_closest_fog_color()
 {
@@ -531,7 +532,7 @@ public void get_closest_fog_color()
 	int heading_value = Convert.ToInt16(common_vars.CAMERA_HEADING);
 
 	for (int i = 0; i < 359; i++) {
-		string st = (heading_value + i).ToString();
+		string st = ((heading_value + i) % 360).ToString();
 		string st1 = (heading_value - i).ToString();
 
 		// Pads to three digits so that, for example, 45 becomes "045" and can match the list.
