@@ -137,6 +137,8 @@ public class common_vars : MonoBehaviour {
 			LABELS_SHOW_AIRPORT = 1;
 		else if (menu_settings.GetComponent<settings_global>().USER_HUD_AIRPORT_NAMES_LABELS)
 			LABELS_SHOW_AIRPORT = 2;
+		else
+			LABELS_SHOW_AIRPORT = 0;
 		
 		TIME_OF_DAY = menu_settings.GetComponent<settings_global>().USER_TIME_OF_DAY;
 		

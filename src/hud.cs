@@ -328,7 +328,9 @@ public class hud : MonoBehaviour
                 if (System.IO.File.Exists(filePath))
                 {
                     WWW www = new WWW("file:///" + filePath);
+                    yield return www;
                     saved_game_textures[i] = www.texture;
+                    www.Dispose();
                 }
             }
 
@@ -1078,7 +1080,7 @@ public class hud : MonoBehaviour
 	        if (GUI.Button (interior_seats_button_rect, string.Empty)) {
 				if (common_vars.autopilot_enabled == false) {
 					gameObject.GetComponent<SACMobileSharp>().autopilot_target_heading = gameObject.transform.rotation.eulerAngles.y;
-			        gameObject.GetComponent<SACMobileSharp>().autopilot_target_altitude = System.Convert.ToInt16(common_vars.ALTITUDE);
+			        gameObject.GetComponent<SACMobileSharp>().autopilot_target_altitude = System.Convert.ToInt32(common_vars.ALTITUDE_AUTOPILOT_CHECK);
 			        gameObject.GetComponent<SACMobileSharp>().autopilot_target_altitude = Mathf.Max(1000, Convert.ToInt32(gameObject.GetComponent<SACMobileSharp>().autopilot_target_altitude / 1000 * 1000));
 				}
 				
@@ -1139,7 +1141,7 @@ public class hud : MonoBehaviour
 	            common_vars.autopilot_enabled = !common_vars.autopilot_enabled;
 
 				gameObject.GetComponent<SACMobileSharp>().autopilot_target_heading = gameObject.transform.rotation.eulerAngles.y;
-		        gameObject.GetComponent<SACMobileSharp>().autopilot_target_altitude = System.Convert.ToInt16(common_vars.ALTITUDE);
+		        gameObject.GetComponent<SACMobileSharp>().autopilot_target_altitude = System.Convert.ToInt32(common_vars.ALTITUDE_AUTOPILOT_CHECK);
 		        gameObject.GetComponent<SACMobileSharp>().autopilot_target_altitude = Mathf.Max(1000, Convert.ToInt32(gameObject.GetComponent<SACMobileSharp>().autopilot_target_altitude / 1000 * 1000));
 
 		        if(!common_vars.autopilot_enabled) {

@@ -91,7 +91,7 @@ public partial class main_menu : MonoBehaviour {
         }
         if (!common_vars.current_career.career_planes[common_vars.current_career_aircraft_index].ContainsKey("camera_transform_rotation_w")) {
 
-            common_vars.current_career.career_planes[common_vars.current_career_aircraft_index].Add("camera_transform_rotation_w", "0.0");
+            common_vars.current_career.career_planes[common_vars.current_career_aircraft_index].Add("camera_transform_rotation_w", "1.0");
 
             // add current setting values to avoid missing key errors
             common_vars.current_career.career_planes[common_vars.current_career_aircraft_index].Add("TorqueZM", "0.002");

@@ -279,7 +279,7 @@ public partial class main_menu : MonoBehaviour {
                 }
 
                 // mark airports outside the range and too expensive for us
-                if (INSIDE_CAREER && (SELECT_AIRPORT_RETURN_MENU_OK == MENU_CAREER_CREATE_FLIGHT)) {
+                if (INSIDE_CAREER && (SELECT_AIRPORT_RETURN_MENU_OK == MENU_CAREER_CREATE_FLIGHT) && list_idx < airport_in_range.Count) {
                     if (!airport_in_range[list_idx] && !airport_affordable_price[list_idx]) {
                         GUI.DrawTexture(new Rect(Screen.width * 0.5385417f, Screen.height * ((84f + (output_index * 71f)) / 600.0f), Screen.width * 0.43645832f, Screen.height * 0.093333334f), airport_result_box_gray);
                     }
@@ -314,7 +314,7 @@ public partial class main_menu : MonoBehaviour {
                     }
 
                     // if a career flight menu is active, calculate the costs so you can preview 
-                    if (INSIDE_CAREER && (SELECT_AIRPORT_RETURN_MENU_OK == MENU_CAREER_CREATE_FLIGHT)) {                      
+                    if (INSIDE_CAREER && (SELECT_AIRPORT_RETURN_MENU_OK == MENU_CAREER_CREATE_FLIGHT) && list_idx < airport_in_range.Count) {                      
 
                         AirportObject departure_airport = db_manager.GetComponent<world_database>().get_airport(depart_ICAO)[0];
 
@@ -347,7 +347,7 @@ public partial class main_menu : MonoBehaviour {
         if (list_idx > 0) {
 
             // scroll up down buttons
-            if (list_idx > search_airports_ICAO_read_index + 4) {
+            if (list_idx > search_airports_ICAO_read_index + 5) {
                 GUI.DrawTexture(new Rect(Screen.width * 0.722916663f, Screen.height * 0.7216667f, Screen.width * 0.082291670f, Screen.height * 0.068333335f), arrow_down);
 
                 if (GUI.Button(new Rect(Screen.width * 0.65f, Screen.height * 0.716666639f, Screen.width * 0.216666669f, Screen.height * 0.100000001f), string.Empty)) {

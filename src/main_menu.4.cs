@@ -268,7 +268,7 @@ public partial class main_menu : MonoBehaviour
 	void draw_select_airline_menu()
 	{
 		bool flight_number_validated = false;
-		if(flight_number.Length > 1)
+		if(flight_number.Length > 0)
 		{
 			double flight_number_valid = 0;
 			flight_number_validated = double.TryParse(flight_number, out flight_number_valid);
@@ -349,11 +349,11 @@ public partial class main_menu : MonoBehaviour
 		flight_number = GUI.TextField(new Rect(Screen.width*(104/960f), Screen.height*(74/600f), Screen.width*(333/960f), Screen.height*(40/600f)), flight_number);
 
 
-		if (GUI.Button(new Rect(Screen.width*(90/960f), Screen.height*(474/600f), Screen.width*(133/960f), Screen.height*(87/960f)), ""))
+		if (GUI.Button(new Rect(Screen.width*(90/960f), Screen.height*(474/600f), Screen.width*(133/960f), Screen.height*(87/600f)), ""))
 		{
 			menu_page = MENU_SELECT_AIRCRAFT_PAGE1;
 		}
-		if (GUI.Button(new Rect(Screen.width*(740/960f), Screen.height*(454/600f), Screen.width*(153/960f), Screen.height*(127/960f)), ""))
+		if (GUI.Button(new Rect(Screen.width*(740/960f), Screen.height*(454/600f), Screen.width*(153/960f), Screen.height*(127/600f)), ""))
 		{
 			user_flight_number = flight_number;
 			menu_page = SELECT_AIRCRAFT_RETURN_MENU_OK;

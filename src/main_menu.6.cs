@@ -457,7 +457,7 @@ public partial class main_menu : MonoBehaviour
 			}
 		}
 		
-		Application.OpenURL ("mailto:debug_reports@mail.example?subject=Flight World Debug Data&body=\"" + additional_string + "\n" + career_data_body + "\"");	
+		Application.OpenURL ("mailto:debug_reports@mail.example?subject=Flight World Debug Data&body=" + Uri.EscapeDataString("\"" + additional_string + "\n" + career_data_body + "\""));	
 	}
 
 	void update_career_map()

@@ -664,7 +664,9 @@ public partial class main_menu : MonoBehaviour
 				string png_path = Application.persistentDataPath + "/save_game_screenshot_" + index + ".png";
 				if (System.IO.File.Exists(png_path)) {
 					WWW www = new WWW("file:///" + png_path);
+					yield return www;
 					saved_game_textures[index] = www.texture;
+					www.Dispose();
 				}
 			}
 			yield return new WaitForEndOfFrame();

@@ -87,7 +87,7 @@ public partial class main_menu : MonoBehaviour
 					career_selected_plane_key_index = row;
 					career_map_u = Mathf.FloorToInt((float)(Convert.ToDouble(plane["world_current_x"])/2048));
 					if (career_map_u > 32) {
-						career_map_u = 32-career_map_u;
+						career_map_u -= 32;
 
 					} else if (career_map_u < 0) {
 						career_map_u += 32; 

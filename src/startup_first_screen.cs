@@ -1,6 +1,7 @@
 /*
- * Draws the title image over the whole screen from OnGUI and, in the same call, asks Unity to load
- * the 2nd_load_assets scene.
+ * Draws the title image over the whole screen from OnGUI and, in its first call, asks Unity to load
+ * the 2nd_load_assets scene. Start sets the game's culture to the invariant one, so that numbers are
+ * written and read with a dot on every device, as the world data holds them.
  */
 using UnityEngine;
 
@@ -9,10 +10,12 @@ public class startup_first_screen : MonoBehaviour {
 	public Texture2D wait_screen;
 	public GUISkin main_menu_skin_hidden;
 	public Texture2D download_ask_screen;
+	bool level_requested = false;
 	
 	// Use this for initialization
 	void Start ()
 	{
+		System.Threading.Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
 	}
 	
 	// Update is called once per frame
@@ -25,6 +28,9 @@ public class startup_first_screen : MonoBehaviour {
 		// Show first image
 		GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), title_loading_screen);
 		
-		Application.LoadLevel("2nd_load_assets");
+		if (!level_requested) {
+			level_requested = true;
+			Application.LoadLevel("2nd_load_assets");
+		}
 	}
 }

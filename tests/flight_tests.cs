@@ -66,6 +66,11 @@ public class flight_tests
 		Assert.Contains("box 115 540 173 42 ALT: 3000", output);
 		Assert.InRange(hud(output, "432 546"), 30, 46);
 		Assert.InRange(hud(output, "835 282"), 2500, 3500);
+		// engaged at 35,000 feet over the sea, as the HUD shows it, it takes that altitude
+		output = game_run.run(game_run.load_saved + "frames 400; tap 50 540; frames 2; screen", game_run.saved_flight("camera_world_position_z=46302.91,camera_transform_y=700,"
+			+ "camera_transform_rotation_x=0,camera_transform_rotation_y=0,camera_transform_rotation_z=0,camera_transform_rotation_w=1,current_speed=50,speed_slider=50,seatbelts_active=False"));
+		Assert.Contains("box 835 282 125 42 35000", output);
+		Assert.Contains("box 115 540 173 42 ALT: 35000", output);
 	}
 
 	[Fact]
