@@ -1326,7 +1326,7 @@ public class hud : MonoBehaviour
         float current_maxspeed = (float)gameObject.GetComponent<SACMobileSharp>().MaxSpeed;
         float speed_needle_calc = 1-(current_speed/current_maxspeed);
         
-        GUI.Box (new Rect (0, speed_slider_start_y + (speed_slider_start_y + current_maxspeed)*speed_needle_calc+16, 20, 4), " ");
+        GUI.Box (new Rect (0, speed_slider_start_y + speed_slider_end_y*speed_needle_calc+16, 20, 4), " ");
         
         if (speed_slider == 0.0f && common_vars.ALTITUDE_RAW == 0.0f) {
 	        GUI.skin = skin_throttle_brake;
