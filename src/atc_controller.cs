@@ -1333,8 +1333,8 @@ public class atc_controller : MonoBehaviour
 										//
 										Vector2 point = new Vector2(ll [0], ll [1]);
 										//
-										float[] x_coords = Array.ConvertAll (AR_CON.LAT_COORDS.Split (new char[]{ ',' }), c => float.Parse (c, System.Globalization.CultureInfo.InvariantCulture));
-										float[] y_coords = Array.ConvertAll (AR_CON.LONG_COORDS.Split (new char[]{ ',' }), c => float.Parse (c, System.Globalization.CultureInfo.InvariantCulture));
+										float[] x_coords = Array.ConvertAll (AR_CON.LAT_COORDS.Split (new char[]{ ',' }), float.Parse);
+										float[] y_coords = Array.ConvertAll (AR_CON.LONG_COORDS.Split (new char[]{ ',' }), float.Parse);
 										int polySides = x_coords.Length;
 										int j = polySides - 1;
 										//
