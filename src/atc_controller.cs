@@ -225,7 +225,7 @@ public class atc_controller : MonoBehaviour
 		//
 		Vector2 pos1 = new Vector2((float)Convert.ToDouble(dep_runway.XA), (float)Convert.ToDouble(dep_runway.YA));
 		Vector2 pos2 = new Vector2((float)Convert.ToDouble(dest_runway.XA), (float)Convert.ToDouble(dest_runway.YA));
-		travel_distance = (int)Mathf.Max (1, ((float)(Vector2.Distance(pos1, pos2))));
+		travel_distance = (int)Mathf.Max (1, Vector2.Distance(pos1, pos2));
 		//
 		radio_type_dict = new Dictionary<string, string> ();
 		radio_type_dict ["TWR"] = "Tower";
@@ -320,10 +320,10 @@ public class atc_controller : MonoBehaviour
 			atc_altitude = UnityEngine.Random.Range (5, rand_max_alt);
 			atc_altitude = atc_altitude * 1000;
 			atc_altitude = (int)(Math.Max ((common_vars.ALT_SEA_DIFF + 5000), atc_altitude));
-			atc_altitude = (int)(atc_altitude / 1000) * 1000;
+			atc_altitude = atc_altitude / 1000 * 1000;
 			first_time_check = true;
 		}
-		int diff_alt = common_vars.ALTITUDE_AUTOPILOT_CHECK - (int)(atc_altitude);
+		int diff_alt = common_vars.ALTITUDE_AUTOPILOT_CHECK - atc_altitude;
 		//
 		if (Math.Abs(diff_alt) > 2000 || first_time_check) 
 		{
