@@ -251,7 +251,7 @@ public class atc_controller : MonoBehaviour
 	{
 		float deltaY = (float)(source[0]);
 		float deltaX = (float)(source[1]);
-		float result = Mathf.Atan2(target[1] - deltaX, target[0] - deltaY) * 57.2957795F;
+		float result = Mathf.Atan2(target[1] - deltaX, target[0] - deltaY) * Mathf.Rad2Deg;
 		result += 90;
 		if (result < 0) result += 360.0F;
 		result = 360 - result;
