@@ -249,9 +249,9 @@ public class atc_controller : MonoBehaviour
 	//
 	private float get_angle(int[] source, int[] target )
 	{
-		float deltaY = (float)(source[0]);
-		float deltaX = (float)(source[1]);
-		float result = Mathf.Atan2(target[1] - deltaX, target[0] - deltaY) * Mathf.Rad2Deg;
+		float source_y = (float)(source[0]);
+		float source_x = (float)(source[1]);
+		float result = Mathf.Atan2(target[1] - source_x, target[0] - source_y) * Mathf.Rad2Deg;
 		result += 90;
 		if (result < 0) result += 360.0F;
 		result = 360 - result;
