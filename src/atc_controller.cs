@@ -805,9 +805,7 @@ public class atc_controller : MonoBehaviour
 				runway_object_dest = GameObject.Find (runway_object_name_landing);
 			}
 			//
-			Vector3 use_use_vector = runway_object_dep.transform.position;
-			//
-			atc_mover_point.position = use_use_vector;
+			atc_mover_point.position = runway_object_dep.transform.position;
 			atc_mover_point.rotation = runway_object_dep.transform.rotation;
 			//
 			atc_start_point.transform.position = atc_mover_point.position;
@@ -1167,8 +1165,7 @@ public class atc_controller : MonoBehaviour
 				float[] ll = GetComponent<world_utils>().px2ll(common_vars.camera_world_position.x, common_vars.camera_world_position.z, 8);
 				if (common_vars.use_miles == true)
 				{
-					int tmp_mi = (int)(GetComponent<world_utils>().measure(destination_lat, destination_long, ll[0], ll[1])*0.6213f);
-					common_vars.km_left_to_destination = tmp_mi.ToString();
+					common_vars.km_left_to_destination = ((int)(GetComponent<world_utils>().measure(destination_lat, destination_long, ll[0], ll[1])*0.6213f)).ToString();
 				}
 				else{common_vars.km_left_to_destination = ((int)GetComponent<world_utils>().measure(destination_lat, destination_long, ll[0], ll[1])).ToString();}
 				// set target for ai if in air, send pilot frequency messages
