@@ -207,9 +207,9 @@ public class atc_controller : MonoBehaviour
 		radio_noise_source = this.gameObject.AddComponent<AudioSource>();
 		db_manager = GameObject.Find("DB Manager");
 		//
-		atc_point_c = GameObject.Find("atc_point").GetComponent<Transform>().transform;
-		atc_mover_point = GameObject.Find("atc_move_point").GetComponent<Transform>().transform;
-		atc_nav_plane_point = GameObject.Find("atc_nav_plane_point").GetComponent<Transform>().transform;
+		atc_point_c = GameObject.Find("atc_point").transform;
+		atc_mover_point = GameObject.Find("atc_move_point").transform;
+		atc_nav_plane_point = GameObject.Find("atc_nav_plane_point").transform;
 		// departure
 		departure_icao = menu_settings.GetComponent<settings_global>().DEPARTURE_ICAO;
 		departure_runway = menu_settings.GetComponent<settings_global>().DEPARTURE_RUNWAY;
@@ -865,7 +865,7 @@ public class atc_controller : MonoBehaviour
 				GameObject approach_runway_object_end = db_manager.GetComponent<world_database>().get_runway_otherend_go(menu_settings.GetComponent<settings_global>().DESTINATION_ICAO, common_vars.approach_runway_name_end);
 				//
 				atc_mover_point.LookAt(approach_runway_object_end.transform.position);
-				atc_mover_point.TransformDirection(atc_mover_point.transform.forward);
+				atc_mover_point.TransformDirection(atc_mover_point.forward);
 				atc_mover_point.Translate(740 * dir);
 				atc_vecpos_approach = new Vector3(atc_mover_point.position.x, atc_vecpos_approach.y, atc_mover_point.position.z);
 				//
