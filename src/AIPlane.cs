@@ -88,8 +88,7 @@ public class AIPlane : MonoBehaviour
 	}
 	public void start_plane()
 	{
-		var planeObj = Resources.Load<GameObject>($"planes/{plane_key}/ai_{plane_key}");
-		GameObject plane_object = Instantiate(planeObj);
+		GameObject plane_object = Instantiate(Resources.Load<GameObject>($"planes/{plane_key}/ai_{plane_key}"));
 		// Only the mesh is taken from the temporary instance, which is destroyed at the end.
 		GetComponent<MeshFilter>().mesh = plane_object.GetComponent<MeshFilter>().mesh;
 		// Spaces are removed from the airline name to build the resource name. If neither the
