@@ -38,23 +38,23 @@ public class FlightAttendant
 
         //set postions
         float start_point_x = 760f;
-        float button_new_pos_y = 350f;
+        float button_pos_x = 350f;
         float button_pos_y = 530f;
 
         if (index < 5)
         {
-            button_new_pos_y = start_point_x - ((index) * 64f);
+            button_pos_x = start_point_x - ((index) * 64f);
         }
         else
         {
-            button_new_pos_y = start_point_x - ((index - 5) * 64f);
+            button_pos_x = start_point_x - ((index - 5) * 64f);
             button_pos_y -= 48f;
         }
 
-        button_position = new Vector2(button_new_pos_y, button_pos_y);
-        face_position = new Vector2(button_new_pos_y, button_pos_y + 5);
-        flag_position = new Vector2(button_new_pos_y + 30, button_pos_y + 2);
-        skill_position = new Vector2(button_new_pos_y + 30, button_pos_y + 20);
+        button_position = new Vector2(button_pos_x, button_pos_y);
+        face_position = new Vector2(button_pos_x, button_pos_y + 5);
+        flag_position = new Vector2(button_pos_x + 30, button_pos_y + 2);
+        skill_position = new Vector2(button_pos_x + 30, button_pos_y + 20);
     }
 
     private void set_face_icon(int index)
