@@ -87,7 +87,7 @@ public class CareerObject
 	/// </summary>
 	public string career_plane_time_of_day()
 	{
-		int hours_of_day = (int)world_clock / 60;
+		int hours_of_day = world_clock / 60;
 		int hour_of_day = hours_of_day + world_clock_zone;
 
 		if (hour_of_day > 10 && hour_of_day < 17) {
@@ -108,15 +108,15 @@ public class CareerObject
 	/// </summary>
 	public string career_position_time_of_day(int world_x)
 	{
-		int plane_hour_diff = (int)(world_x / 4096) - 6;
+		int plane_hour_diff = (world_x / 4096) - 6;
 		int time = (_world_clock + plane_hour_diff * 60);
-		if ((int)(time / 60) > 10 && (int)(time / 60) < 17) {
+		if (time / 60 > 10 && time / 60 < 17) {
 			return "Day";
-		} else if ((int)(time / 60) > 4 && (int)(time / 60) < 11) {
+		} else if (time / 60 > 4 && time / 60 < 11) {
 			return "Dawn";
-		} else if ((int)(time / 60) > 16 && (int)(time / 60) < 23) {
+		} else if (time / 60 > 16 && time / 60 < 23) {
 			return "Dusk";
-		} else if ((int)(time / 60) > 22 || (int)(time / 60) < 5) {
+		} else if (time / 60 > 22 || time / 60 < 5) {
 			return "Night";
 		}
 		return "Day";
