@@ -169,10 +169,8 @@ public class CareerObject
 		// Needs num_planes to be no larger than career_planes.Count and every plane to hold all
 		// four world keys; otherwise the indexing throws.
 		for (int i = 0; i < num_planes; i++) {
-			Vector2 vec1 = new Vector2((float)Convert.ToDouble(career_planes[i]["world_current_x"]), (float)Convert.ToDouble(career_planes[i]["world_current_y"]));
-			planes_world_current_position_cache.Add(vec1);
-			Vector2 vec2 = new Vector2((float)Convert.ToDouble(career_planes[i]["world_target_x"]), (float)Convert.ToDouble(career_planes[i]["world_target_y"]));
-			planes_world_target_position_cache.Add(vec2);
+			planes_world_current_position_cache.Add(new Vector2((float)Convert.ToDouble(career_planes[i]["world_current_x"]), (float)Convert.ToDouble(career_planes[i]["world_current_y"])));
+			planes_world_target_position_cache.Add(new Vector2((float)Convert.ToDouble(career_planes[i]["world_target_x"]), (float)Convert.ToDouble(career_planes[i]["world_target_y"])));
 		}
 	}
 
@@ -422,7 +420,6 @@ public class CareerObject
 			}
 			i++;
 		}
-		var data_save_1 = tmp_jsonobj.Print(false);
-		return data_save_1;
+		return tmp_jsonobj.Print(false);
 	}
 }
