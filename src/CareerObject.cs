@@ -182,12 +182,12 @@ public class CareerObject
 	public void update_dict_world_string()
 	{
 		int i = 0;
-		foreach (var vector2 in planes_world_current_position_cache) {
-			Vector2 tmp_vec = vector2;
-			if (vector2.x > 65536f) {
-				tmp_vec = new Vector2(vector2.x - 65536.0f, vector2.y);
-			} else if (vector2.x < 0.0f) {
-				tmp_vec = new Vector2(vector2.x + 65536, vector2.y);
+		foreach (var current_position in planes_world_current_position_cache) {
+			Vector2 tmp_vec = current_position;
+			if (current_position.x > 65536f) {
+				tmp_vec = new Vector2(current_position.x - 65536.0f, current_position.y);
+			} else if (current_position.x < 0.0f) {
+				tmp_vec = new Vector2(current_position.x + 65536, current_position.y);
 			}
 			career_planes[i]["world_current_x"] = ((int)tmp_vec.x).ToString();
 			career_planes[i]["world_current_y"] = ((int)tmp_vec.y).ToString();
