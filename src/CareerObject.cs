@@ -202,29 +202,29 @@ public class CareerObject
 	/// </summary>
 	public void add_plane(string aircraft_key, string airline, string flight_number, AirportObject ao)
 	{
-		var drr = new Dictionary<string, string>();
-		drr["price_per_ticket"] = "0";
-		drr["airline"] = airline;
-		drr["flight_number"] = flight_number;
-		drr["MY_KEY"] = aircraft_key;
-		drr["status"] = "ready";
-		drr["depart_ICAO"] = ao.ICAO;
-		drr["in_flight_prefix"] = string.Empty;
-		drr["world_current_x"] = ((int)Convert.ToDouble(ao.TILE_X)).ToString();
-		drr["world_current_y"] = ((int)Convert.ToDouble(ao.TILE_Y)).ToString();
-		drr["world_target_x"] = "0";
-		drr["world_target_y"] = "0";
-		drr["dest_icao"] = string.Empty;
+		var plane = new Dictionary<string, string>();
+		plane["price_per_ticket"] = "0";
+		plane["airline"] = airline;
+		plane["flight_number"] = flight_number;
+		plane["MY_KEY"] = aircraft_key;
+		plane["status"] = "ready";
+		plane["depart_ICAO"] = ao.ICAO;
+		plane["in_flight_prefix"] = string.Empty;
+		plane["world_current_x"] = ((int)Convert.ToDouble(ao.TILE_X)).ToString();
+		plane["world_current_y"] = ((int)Convert.ToDouble(ao.TILE_Y)).ToString();
+		plane["world_target_x"] = "0";
+		plane["world_target_y"] = "0";
+		plane["dest_icao"] = string.Empty;
 
 		//Extra data for serving system.
-		drr["flight_free_food"] = string.Empty;
-		drr["flight_free_drinks"] = string.Empty;
-		drr["flight_auto_toilet"] = string.Empty;
-		drr["heading"] = "000";
+		plane["flight_free_food"] = string.Empty;
+		plane["flight_free_drinks"] = string.Empty;
+		plane["flight_auto_toilet"] = string.Empty;
+		plane["heading"] = "000";
 		//Holders for final sales data.
-		drr["final_sales"] = "0";
+		plane["final_sales"] = "0";
 
-		career_planes.Add(drr);
+		career_planes.Add(plane);
 		planes_map_textures.Add(null);
 		planes_menumap_current_position_cache.Add(new Vector2(-100.0f, -100.0f));
 		num_planes++;
@@ -254,14 +254,14 @@ public class CareerObject
 	public void update_map_plane_textures(int u, int v)
 	{
 		for (int i = 0; i < num_planes; i++) {
-			Dictionary<string, string> drr = career_planes[i];
+			Dictionary<string, string> plane = career_planes[i];
 			Vector2 c_pos = plane_current_world_position(i);
 			planes_map_textures[i] = null;
 			if ((int)(c_pos.x / 2048) >= (u - 1) && (int)(c_pos.x / 2048) <= (u + 1) && (int)(32 - (c_pos.y / 2048)) >= (v - 1) && (int)(32 - (c_pos.y / 2048)) <= (v + 1)) {
-				string texName = $"career_map/2dplanes/{drr["MY_KEY"]}/2D_{drr["MY_KEY"]}_Day_{drr["airline"].Replace(" ", "_")}_{heading_to_num(i)}";
+				string texName = $"career_map/2dplanes/{plane["MY_KEY"]}/2D_{plane["MY_KEY"]}_Day_{plane["airline"].Replace(" ", "_")}_{heading_to_num(i)}";
 				planes_map_textures[i] = Resources.Load<Texture2D>(texName);
 				if (planes_map_textures[i] == null) {
-					texName = $"career_map/2dplanes/{drr["MY_KEY"]}/2D_{drr["MY_KEY"]}_Day_Standard_{heading_to_num(i)}";
+					texName = $"career_map/2dplanes/{plane["MY_KEY"]}/2D_{plane["MY_KEY"]}_Day_Standard_{heading_to_num(i)}";
 					planes_map_textures[i] = Resources.Load<Texture2D>(texName);
 				}
 			}
@@ -292,7 +292,7 @@ public class CareerObject
 		reputation = System.Convert.ToInt16(jsonobj["reputation"].ToString().Replace("\"", string.Empty));
 		num_planes = System.Convert.ToInt16(jsonobj["num_planes"].ToString().Replace("\"", string.Empty));
 		for (int i = 0; i < num_planes; i++) {
-			var rite = new Dictionary<string, string>();
+			var plane = new Dictionary<string, string>();
 			string c_prefix = "c_" + career_index + "_" + i + "_";
 			// A plane slot with no airline key is skipped. num_planes is then recounted from the
 			// planes actually loaded, so the slot indices close up.
@@ -361,13 +361,13 @@ public class CareerObject
 				foreach (string key_find in keys_to_find) {
 					if (jsonobj.keys.Contains(c_prefix + key_find)) {
 						try {
-							rite[key_find] = jsonobj[c_prefix + key_find].ToString().Replace("\"", string.Empty);
+							plane[key_find] = jsonobj[c_prefix + key_find].ToString().Replace("\"", string.Empty);
 						} catch { }
 					}
 				}
 				planes_map_textures.Add(null);
 				planes_menumap_current_position_cache.Add(new Vector2(-100.0f, -100.0f));
-				career_planes.Add(rite);
+				career_planes.Add(plane);
 			}
 		}
 		num_planes = career_planes.Count;
