@@ -42,30 +42,30 @@ public class PassangerRequest
         set
         {
             _done_percent = value;
-            string file_combo = "0";
+            string done_level = "0";
             
             if (_done_percent < 25f)
             {
-                file_combo = "0";
+                done_level = "0";
             }
             else if (_done_percent < 50f)
             {
-                file_combo = "25";
+                done_level = "25";
             }
             else if (_done_percent < 75f)
             {
-                file_combo = "50";
+                done_level = "50";
             }
             else if (_done_percent < 100f)
             {
-                file_combo = "75";
+                done_level = "75";
             }
             else 
             {
-                file_combo = "100";
+                done_level = "100";
             }
 
-            icon = Resources.Load("planes/interior/request_sign_" + request_state +"_"+ file_combo, typeof(Texture2D)) as Texture2D;
+            icon = Resources.Load("planes/interior/request_sign_" + request_state +"_"+ done_level, typeof(Texture2D)) as Texture2D;
         }
     }
     public Texture2D request_icon_type { get; set; }
