@@ -82,7 +82,7 @@ public class SACMobileSharp : MonoBehaviour {
     bool is_left;
     
     Vector3 accel;	
-	float a;
+	float wind_alpha;
 	float motor_alpha;
     double diff;
 
@@ -461,8 +461,8 @@ public class SACMobileSharp : MonoBehaviour {
 
 			if(Mathf.Abs(roll) > 0.0f) {
 
-				a = (Mathf.Abs(roll) / 40.0f * 0.25f);
-				wind_color.a = a;
+				wind_alpha = (Mathf.Abs(roll) / 40.0f * 0.25f);
+				wind_color.a = wind_alpha;
 				right_wing_wind.GetComponent<Renderer>().material.color = wind_color;
 				left_wing_wind.GetComponent<Renderer>().material.color = wind_color;
 				
