@@ -231,7 +231,7 @@ public class SACMobileSharp : MonoBehaviour {
 			aileron_right.localEulerAngles = new Vector3(roll, aileron_right.localEulerAngles.y, aileron_right.localEulerAngles.z); 
         }
 
-		common_vars.SPEED_STR_HUD = ( (int) ( GetComponent<SACMobileSharp>().current_speed * 4.3f) ).ToString();
+		common_vars.SPEED_STR_HUD = ( (int) ( current_speed * 4.3f) ).ToString();
 		
 	}
 
