@@ -86,7 +86,7 @@ public class SACMobileSharp : MonoBehaviour {
 	float motor_alpha;
     double diff;
 
-    float engine_low_volume;
+    float speed_fraction;
     
     void Start() {
 		
@@ -194,9 +194,9 @@ public class SACMobileSharp : MonoBehaviour {
 			engine_audio_source_low.pitch = 1.0f + (current_speed / SoundDivisor);
 			engine_audio_source_high.pitch = engine_audio_source_low.pitch * 0.6f;
 
-            engine_low_volume = (current_speed / MaxSpeed);
-            engine_audio_source_low.volume = 0.3f * (1.0f - engine_low_volume);
-			engine_audio_source_high.volume = 1.0f * engine_low_volume;
+            speed_fraction = (current_speed / MaxSpeed);
+            engine_audio_source_low.volume = 0.3f * (1.0f - speed_fraction);
+			engine_audio_source_high.volume = 1.0f * speed_fraction;
 
 		} else { engine_audio_source_high.volume = 0.0f; }
 		
