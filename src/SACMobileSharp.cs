@@ -340,8 +340,7 @@ public class SACMobileSharp : MonoBehaviour {
 			
 					if(roll != 0.0f) {
 				
-						Vector3 trans = transform.localEulerAngles;
-						if(trans.x > 180.0f) {
+						if(transform.localEulerAngles.x > 180.0f) {
 				
 							pitch *= 0.7f;
 						}
@@ -358,8 +357,7 @@ public class SACMobileSharp : MonoBehaviour {
 	 		
 				if(roll != 0.0f) {
 					
-					Vector3 trans = transform.localEulerAngles;
-					if(trans.x > 180.0f) {
+					if(transform.localEulerAngles.x > 180.0f) {
 						
 						pitch *= this.current_speed / MaxSpeed;
 					}
