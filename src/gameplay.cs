@@ -626,20 +626,20 @@ public class gameplay : MonoBehaviour
             for(int i = 0; i < ai_planes_to_gen; i++){
                 Vector3 pos = new Vector3((float)Random.Range(left_side_x_to_gen, right_side_x_to_gen), Mathf.Min(common_vars.ALTITUDE_RAW + 150f, 150f), (float)Random.Range(left_side_z_to_gen, right_side_z_to_gen));
                 Quaternion rot = Quaternion.AngleAxis(Random.Range(0f, 359f), Vector3.up);
-                GameObject instr_1 = Instantiate(GameObject.Find("ai_plane_orig"), new Vector3(0, 0, 0), Quaternion.AngleAxis(0, Vector3.up)) as GameObject;
-                instr_1.tag = "ai_plane_object";
-                instr_1.GetComponent<AIPlane>().ai_flight_number = Random.Range(10, 99).ToString();
-                instr_1.GetComponent<AIPlane>().plane_key = planekeys[Random.Range(0, planekeys.Count)];
-                string[] airlines_possible = planes_library.aircrafts_library[instr_1.GetComponent<AIPlane>().plane_key].AIRLINES;
-                instr_1.GetComponent<AIPlane>().ai_airline = airlines_possible[Random.Range(0, airlines_possible.Length)];
-                instr_1.GetComponent<AIPlane>().ai_callsign = common_vars.airline_radio_callsign[instr_1.GetComponent<AIPlane>().ai_airline];                                
-                instr_1.GetComponent<AIPlane>().ai_atc_icao = start_atc_control_icao;
-                instr_1.GetComponent<AIPlane>().ai_atc_name = start_atc_control_name;
-                instr_1.GetComponent<AIPlane>().target_heading = (int)rot.eulerAngles.y;
-                instr_1.GetComponent<AIPlane>().setup();
-                instr_1.GetComponent<AIPlane>().start_plane();
-                instr_1.transform.position = pos;
-                instr_1.transform.rotation = rot;
+                GameObject ai_plane = Instantiate(GameObject.Find("ai_plane_orig"), new Vector3(0, 0, 0), Quaternion.AngleAxis(0, Vector3.up)) as GameObject;
+                ai_plane.tag = "ai_plane_object";
+                ai_plane.GetComponent<AIPlane>().ai_flight_number = Random.Range(10, 99).ToString();
+                ai_plane.GetComponent<AIPlane>().plane_key = planekeys[Random.Range(0, planekeys.Count)];
+                string[] airlines_possible = planes_library.aircrafts_library[ai_plane.GetComponent<AIPlane>().plane_key].AIRLINES;
+                ai_plane.GetComponent<AIPlane>().ai_airline = airlines_possible[Random.Range(0, airlines_possible.Length)];
+                ai_plane.GetComponent<AIPlane>().ai_callsign = common_vars.airline_radio_callsign[ai_plane.GetComponent<AIPlane>().ai_airline];                                
+                ai_plane.GetComponent<AIPlane>().ai_atc_icao = start_atc_control_icao;
+                ai_plane.GetComponent<AIPlane>().ai_atc_name = start_atc_control_name;
+                ai_plane.GetComponent<AIPlane>().target_heading = (int)rot.eulerAngles.y;
+                ai_plane.GetComponent<AIPlane>().setup();
+                ai_plane.GetComponent<AIPlane>().start_plane();
+                ai_plane.transform.position = pos;
+                ai_plane.transform.rotation = rot;
             }
         }
         yield return new WaitForFixedUpdate();
