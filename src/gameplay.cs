@@ -501,24 +501,24 @@ public class gameplay : MonoBehaviour
         
         turbulence_objects = new List<GameObject>();
         
-        int wetwe = 0;
+        int turbulence_count = 0;
         if(common_vars.current_weather_sky_index == 0){
-            wetwe = 20;
+            turbulence_count = 20;
         }
         if(common_vars.current_weather_sky_index == 1){
-            wetwe = 35;
+            turbulence_count = 35;
         }
         if(common_vars.current_weather_sky_index == 2){
-            wetwe = 44;
+            turbulence_count = 44;
         }
         if(common_vars.current_weather_sky_index == 3){
-            wetwe = 56;
+            turbulence_count = 56;
         }
         
         List<Vector3> undesirable_pts = new List<Vector3>();
         undesirable_pts.Add(common_vars.camera_transform.position);
         int safe_me = 0;
-        for(int i = 0; i < wetwe; i++){
+        for(int i = 0; i < turbulence_count; i++){
             float x = Random.Range(pos_1.x, pos_2.x); 
             float y = Random.Range(pos_1.y, pos_2.y); 
             float z = Random.Range(Mathf.Max(common_vars.ALTITUDE_RAW - 500f, 100f), common_vars.ALTITUDE_RAW + 500f);
