@@ -455,14 +455,14 @@ public class gameplay : MonoBehaviour
                 // Clear all requests
                 foreach(AircraftInteriorObject entry in common_vars.SELECTED_AIRCRAFT_OBJECT.INTERIORS_LIST)
                 {    
-                    List<string> sad = new List<string>();
+                    List<string> keys_to_remove = new List<string>();
                     foreach(KeyValuePair<string,PassangerRequest> entryc in entry.passanger_requests){
                         if(entryc.Value.flight_attendant_key != null && common_vars.flight_attendants.ContainsKey(entryc.Value.flight_attendant_key)){
                             common_vars.flight_attendants[entryc.Value.flight_attendant_key].busy = false;
                         }
-                        sad.Add(entryc.Key);
+                        keys_to_remove.Add(entryc.Key);
                     }
-                    foreach(string badkeys in sad){
+                    foreach(string badkeys in keys_to_remove){
                         entry.passanger_requests.Remove(badkeys);
                     }
                 }     
