@@ -409,8 +409,7 @@ public class gameplay : MonoBehaviour
                                     
                                     bool crowded = false;
                                     foreach(KeyValuePair<string,PassangerRequest> entryc in entry.passanger_requests){  
-                                        Vector2 po = entryc.Value.position;
-                                        if(Vector2.Distance(po, pa.position) < 60){
+                                        if(Vector2.Distance(entryc.Value.position, pa.position) < 60){
                                             crowded = true;
                                         }
                                     }     
