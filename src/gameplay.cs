@@ -623,7 +623,7 @@ public class gameplay : MonoBehaviour
             }
             
             for(int i = 0; i < ai_planes_to_gen; i++){
-                Vector3 pos = new Vector3((float)Random.Range(left_side_x_to_gen, right_side_x_to_gen), Mathf.Min(common_vars.ALTITUDE_RAW + 150f, 150f), (float)Random.Range(left_side_z_to_gen, right_side_z_to_gen));
+                Vector3 pos = new Vector3(Random.Range(left_side_x_to_gen, right_side_x_to_gen), Mathf.Min(common_vars.ALTITUDE_RAW + 150f, 150f), Random.Range(left_side_z_to_gen, right_side_z_to_gen));
                 Quaternion rot = Quaternion.AngleAxis(Random.Range(0f, 359f), Vector3.up);
                 GameObject ai_plane = Instantiate(GameObject.Find("ai_plane_orig"), new Vector3(0, 0, 0), Quaternion.AngleAxis(0, Vector3.up)) as GameObject;
                 ai_plane.tag = "ai_plane_object";
