@@ -22,8 +22,7 @@ public class lens_look_at_spinn : MonoBehaviour
 		if (target.rotation.y == old_rot) {
 			return;
 		}
-		float tofollow_rot = target.rotation.y - old_rot;
-		gameObject.transform.RotateAround(Vector3.right, tofollow_rot);
+		gameObject.transform.RotateAround(Vector3.right, target.rotation.y - old_rot);
 		old_rot = target.rotation.y;
 
 	}
