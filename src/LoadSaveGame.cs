@@ -119,15 +119,15 @@ public class LoadSaveGame : MonoBehaviour {
 		// The whole flight snapshot is stored as a single string for each save slot index.
 		PlayerPrefs.SetString("save_game_" + index.ToString(), data_save_1);
 
-		string _s = Application.persistentDataPath + "/save_game_screenshot_" + index.ToString() + ".png";
+		string slot_screenshot = Application.persistentDataPath + "/save_game_screenshot_" + index.ToString() + ".png";
 		string queued_screenshot = Application.persistentDataPath + "/temp_screenshot.png";
 		// The screenshot is moved only if a queued one exists. The slot's old file is deleted
 		// first because File.Move throws when the destination already exists.
 		if (System.IO.File.Exists(queued_screenshot)) {
-			if (System.IO.File.Exists(_s)) {
-				System.IO.File.Delete(_s);
+			if (System.IO.File.Exists(slot_screenshot)) {
+				System.IO.File.Delete(slot_screenshot);
 			}
-			System.IO.File.Move(queued_screenshot, _s);
+			System.IO.File.Move(queued_screenshot, slot_screenshot);
 		}
 	}
 }
