@@ -105,7 +105,7 @@ public class LoadSaveGame : MonoBehaviour {
 			}
 		}
 		dirty_toilet_avarage /= Mathf.Max(1, toilet_num);
-		mood_avarage /= (float)Mathf.Max(1, rows_num);
+		mood_avarage /= Mathf.Max(1, rows_num);
 		json_data.AddField(c_p + "toilet_dirty_avarage", dirty_toilet_avarage.ToString());
 		json_data.AddField(c_p + "mood_percent_avarage", mood_avarage.ToString());
 		return json_data;
