@@ -318,7 +318,7 @@ public class hud : MonoBehaviour
 
             if (PlayerPrefs.HasKey("save_game_" + i.ToString()))
             {
-                string json_game_text = Convert.ToString(PlayerPrefs.GetString("save_game_" + i.ToString()));
+                string json_game_text = PlayerPrefs.GetString("save_game_" + i.ToString());
                 loaded_game_slots[i] = new JSONObject(json_game_text);
 
                 loaded_game_slots[i].GetField("DEPARTURE_AIRPORT_NAME");
@@ -1080,8 +1080,8 @@ public class hud : MonoBehaviour
 	        if (GUI.Button (interior_seats_button_rect, string.Empty)) {
 				if (common_vars.autopilot_enabled == false) {
 					gameObject.GetComponent<SACMobileSharp>().autopilot_target_heading = gameObject.transform.rotation.eulerAngles.y;
-			        gameObject.GetComponent<SACMobileSharp>().autopilot_target_altitude = System.Convert.ToInt32(common_vars.ALTITUDE_AUTOPILOT_CHECK);
-			        gameObject.GetComponent<SACMobileSharp>().autopilot_target_altitude = Mathf.Max(1000, Convert.ToInt32(gameObject.GetComponent<SACMobileSharp>().autopilot_target_altitude / 1000 * 1000));
+			        gameObject.GetComponent<SACMobileSharp>().autopilot_target_altitude = common_vars.ALTITUDE_AUTOPILOT_CHECK;
+			        gameObject.GetComponent<SACMobileSharp>().autopilot_target_altitude = Mathf.Max(1000, gameObject.GetComponent<SACMobileSharp>().autopilot_target_altitude / 1000 * 1000);
 				}
 				
 			    common_vars.autopilot_enabled = true;
@@ -1141,8 +1141,8 @@ public class hud : MonoBehaviour
 	            common_vars.autopilot_enabled = !common_vars.autopilot_enabled;
 
 				gameObject.GetComponent<SACMobileSharp>().autopilot_target_heading = gameObject.transform.rotation.eulerAngles.y;
-		        gameObject.GetComponent<SACMobileSharp>().autopilot_target_altitude = System.Convert.ToInt32(common_vars.ALTITUDE_AUTOPILOT_CHECK);
-		        gameObject.GetComponent<SACMobileSharp>().autopilot_target_altitude = Mathf.Max(1000, Convert.ToInt32(gameObject.GetComponent<SACMobileSharp>().autopilot_target_altitude / 1000 * 1000));
+		        gameObject.GetComponent<SACMobileSharp>().autopilot_target_altitude = common_vars.ALTITUDE_AUTOPILOT_CHECK;
+		        gameObject.GetComponent<SACMobileSharp>().autopilot_target_altitude = Mathf.Max(1000, gameObject.GetComponent<SACMobileSharp>().autopilot_target_altitude / 1000 * 1000);
 
 		        if(!common_vars.autopilot_enabled) {
 		        	this.StartCoroutine(gameObject.GetComponent<SACMobileSharp>().reset_look_around_camera());
@@ -1270,7 +1270,7 @@ public class hud : MonoBehaviour
             if (HUD_NEW_STYLE) {
 	            buton_rect = new Rect(Screen.width*(0.12f), Screen.height*(0.9f), Screen.width*(0.18f), Screen.height*(0.07f));
 	            GUI.skin.box.fontSize = Screen.width / 34;
-	            button_text = "ALT: " + (Convert.ToInt32(gameObject.GetComponent<SACMobileSharp>().autopilot_target_altitude).ToString());
+	            button_text = "ALT: " + (gameObject.GetComponent<SACMobileSharp>().autopilot_target_altitude.ToString());
             }
 
             GUI.Box(buton_rect, button_text);
@@ -1322,8 +1322,8 @@ public class hud : MonoBehaviour
 		speed_slider_end_y = Screen.height - (Screen.height / 2);
 
         GUI.skin = skin_speed_needle;
-        float current_speed = (float)gameObject.GetComponent<SACMobileSharp>().current_speed;
-        float current_maxspeed = (float)gameObject.GetComponent<SACMobileSharp>().MaxSpeed;
+        float current_speed = gameObject.GetComponent<SACMobileSharp>().current_speed;
+        float current_maxspeed = gameObject.GetComponent<SACMobileSharp>().MaxSpeed;
         float speed_needle_calc = 1-(current_speed/current_maxspeed);
         
         GUI.Box (new Rect (0, speed_slider_start_y + speed_slider_end_y*speed_needle_calc+16, 20, 4), " ");
@@ -1438,9 +1438,9 @@ public class hud : MonoBehaviour
             ils_heading_pin_transform.rotation = camera_transform.rotation;
             ils_heading_pin_transform.Rotate(new Vector3(0, 0, final_z_rotation), Space.Self);
 
-            Vector2 runway_center = new Vector2((float)gameObject.GetComponent<atc_controller>().runway_object_dest.transform.position.x, (float)gameObject.GetComponent<atc_controller>().runway_object_dest.transform.position.z);
-            Vector2 runway_center_approach = new Vector2((float)gameObject.GetComponent<atc_controller>().atc_vecpos_approach.x, (float)gameObject.GetComponent<atc_controller>().atc_vecpos_approach.z);
-            Vector2 plane_center = new Vector2((float)gameObject.transform.position.x, (float)gameObject.transform.position.z);
+            Vector2 runway_center = new Vector2(gameObject.GetComponent<atc_controller>().runway_object_dest.transform.position.x, gameObject.GetComponent<atc_controller>().runway_object_dest.transform.position.z);
+            Vector2 runway_center_approach = new Vector2(gameObject.GetComponent<atc_controller>().atc_vecpos_approach.x, gameObject.GetComponent<atc_controller>().atc_vecpos_approach.z);
+            Vector2 plane_center = new Vector2(gameObject.transform.position.x, gameObject.transform.position.z);
             Vector2 point_to_measure_from = this.GetClosestPointOnLineSegment(runway_center, runway_center_approach, plane_center);
             length_to_line = (Vector2.Distance(point_to_measure_from, plane_center)) / 20;
             if (length_to_line > 0.55f) {
