@@ -1363,17 +1363,17 @@ public class hud : MonoBehaviour
         
         GUI.skin = skin_pink_box;
         if (common_vars.message_passenger.Length > 0 && common_vars.simulation_active) {
-	        Rect brr = new Rect (168f * common_vars.USER_HUD_SCALE, 18f, 18, 18);
+	        Rect passenger_message_rect = new Rect (168f * common_vars.USER_HUD_SCALE, 18f, 18, 18);
 	        if (HUD_NEW_STYLE) {
-		        brr = new Rect (Screen.width*(0.24f), 18, 18, 18);
+		        passenger_message_rect = new Rect (Screen.width*(0.24f), 18, 18, 18);
 	        }
-	        GUI.DrawTexture(brr, user_icon);
+	        GUI.DrawTexture(passenger_message_rect, user_icon);
 	        
-	        brr = new Rect (168f * common_vars.USER_HUD_SCALE + 18, 18f, Screen.width - (168f * common_vars.USER_HUD_SCALE + 18) - 60f, 18);
+	        passenger_message_rect = new Rect (168f * common_vars.USER_HUD_SCALE + 18, 18f, Screen.width - (168f * common_vars.USER_HUD_SCALE + 18) - 60f, 18);
 	        if (HUD_NEW_STYLE) {
-		        brr = new Rect (Screen.width*(0.24f) + 18, 18, Screen.width - (168f * common_vars.USER_HUD_SCALE + 18) - 60f, 18);
+		        passenger_message_rect = new Rect (Screen.width*(0.24f) + 18, 18, Screen.width - (168f * common_vars.USER_HUD_SCALE + 18) - 60f, 18);
 	        }
-	        GUI.Box (brr, common_vars.message_passenger);
+	        GUI.Box (passenger_message_rect, common_vars.message_passenger);
         }
 
         Rect menu_button_rect = new Rect(Screen.width - 60, 0, 60, 36);
