@@ -1043,13 +1043,13 @@ public class hud : MonoBehaviour
 		        GUI.skin = skin_only_text;
 	        }
 	        
-			Rect interior_button_rect = new Rect (70 * common_vars.USER_HUD_SCALE, 0, 100 * common_vars.USER_HUD_SCALE, 69 * common_vars.USER_HUD_SCALE);
+			Rect seatbelt_button_rect = new Rect (70 * common_vars.USER_HUD_SCALE, 0, 100 * common_vars.USER_HUD_SCALE, 69 * common_vars.USER_HUD_SCALE);
 
 			if (HUD_NEW_STYLE) {
-				interior_button_rect = new Rect (Screen.width*(0.12f), 0, Screen.width*(0.12f), Screen.height*(0.20f));
+				seatbelt_button_rect = new Rect (Screen.width*(0.12f), 0, Screen.width*(0.12f), Screen.height*(0.20f));
 			}
 			
-	        var temp_seatbelt_button = GUI.Button (interior_button_rect, string.Empty);
+	        var temp_seatbelt_button = GUI.Button (seatbelt_button_rect, string.Empty);
 	        
 	        if (temp_seatbelt_button == true) {
 		        common_vars.seatbelts_active = !common_vars.seatbelts_active;
