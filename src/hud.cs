@@ -121,7 +121,7 @@ public class hud : MonoBehaviour
     bool please_wait_screen_active;
 
     int speed_slider_start_y;
-    int speed_slider_end_y;
+    int speed_slider_length;
 
     bool interior_gameplane;
 
@@ -1319,21 +1319,21 @@ public class hud : MonoBehaviour
         }
 
         speed_slider_start_y = Screen.height / 4;
-		speed_slider_end_y = Screen.height - (Screen.height / 2);
+		speed_slider_length = Screen.height - (Screen.height / 2);
 
         GUI.skin = skin_speed_needle;
         float current_speed = gameObject.GetComponent<SACMobileSharp>().current_speed;
         float current_maxspeed = gameObject.GetComponent<SACMobileSharp>().MaxSpeed;
         float speed_needle_calc = 1-(current_speed/current_maxspeed);
         
-        GUI.Box (new Rect (0, speed_slider_start_y + speed_slider_end_y*speed_needle_calc+16, 20, 4), " ");
+        GUI.Box (new Rect (0, speed_slider_start_y + speed_slider_length*speed_needle_calc+16, 20, 4), " ");
         
         if (speed_slider == 0.0f && common_vars.ALTITUDE_RAW == 0.0f) {
 	        GUI.skin = skin_throttle_brake;
         } else {
 	        GUI.skin = skin_throttle;
         }
-        speed_slider = GUI.VerticalSlider(new Rect(0, speed_slider_start_y, 120, speed_slider_end_y), speed_slider, current_maxspeed, 0f);
+        speed_slider = GUI.VerticalSlider(new Rect(0, speed_slider_start_y, 120, speed_slider_length), speed_slider, current_maxspeed, 0f);
 
 		GUI.skin = skin_atc_text;
         this.set_font_size();
