@@ -988,9 +988,9 @@ public class hud : MonoBehaviour
 	        temp_button = GUI.Button(switch_gears_rect, gears_button_text);
 	        if (temp_button == true) {
 		        if (common_vars.gears_state == GEAR_STATE_DOWN) {
-				    AudioClip coll_sound_GEARS = Resources.Load("Sounds/gear_up", typeof(AudioClip)) as AudioClip;
-			        if(coll_sound_GEARS != null) {
-				        cockpit_gears_audio_source.clip = coll_sound_GEARS;
+				    AudioClip gear_up_sound = Resources.Load("Sounds/gear_up", typeof(AudioClip)) as AudioClip;
+			        if(gear_up_sound != null) {
+				        cockpit_gears_audio_source.clip = gear_up_sound;
 				        cockpit_gears_audio_source.loop = false;
 				        cockpit_gears_audio_source.volume = 1.0f;
 				        cockpit_gears_audio_source.Play();
@@ -999,10 +999,10 @@ public class hud : MonoBehaviour
 			        GEAR_ANIM_IN_PROGRESS = true;
 			        this.StartCoroutine(this.play_landing_gear_animation());
 		        } else if (common_vars.gears_state == GEAR_STATE_UP) {
-		        	AudioClip coll_sound_GEARS2 = Resources.Load("Sounds/gear_down", typeof(AudioClip)) as AudioClip;
+		        	AudioClip gear_down_sound = Resources.Load("Sounds/gear_down", typeof(AudioClip)) as AudioClip;
 				        
-			        if(coll_sound_GEARS2 != null) {
-				        cockpit_gears_audio_source.clip = coll_sound_GEARS2;
+			        if(gear_down_sound != null) {
+				        cockpit_gears_audio_source.clip = gear_down_sound;
 				        cockpit_gears_audio_source.loop = false;
 				        cockpit_gears_audio_source.volume = 1.0f;
 				        cockpit_gears_audio_source.Play();
@@ -1053,10 +1053,10 @@ public class hud : MonoBehaviour
 	        
 	        if (temp_seatbelt_button == true) {
 		        common_vars.seatbelts_active = !common_vars.seatbelts_active;
-		        AudioClip coll_sound_signal = Resources.Load("Sounds/fasten_seatbelts", typeof(AudioClip)) as AudioClip;
+		        AudioClip seatbelt_signal_sound = Resources.Load("Sounds/fasten_seatbelts", typeof(AudioClip)) as AudioClip;
 			        
-		        if(coll_sound_signal != null) {
-			        cockpit_signal_audio_source.clip = coll_sound_signal;
+		        if(seatbelt_signal_sound != null) {
+			        cockpit_signal_audio_source.clip = seatbelt_signal_sound;
 			        cockpit_signal_audio_source.loop = false;
 			        cockpit_signal_audio_source.volume = 1.0f;
 			        cockpit_signal_audio_source.Play();
