@@ -256,8 +256,7 @@ public class hud : MonoBehaviour
 
     void draw_map_menu()
     {
-	    GameObject terrainGameObject = GameObject.Find("terrain_new2");
-        Terrain terrainScript = terrainGameObject.GetComponent<Terrain>();
+        Terrain terrainScript = GameObject.Find("terrain_new2").GetComponent<Terrain>();
 	    
         Texture2D tex = new Texture2D(512, 512);
         
@@ -275,8 +274,7 @@ public class hud : MonoBehaviour
 	        }
         }
 
-        var path = "C:\\temp.png";
-        File.WriteAllBytes (path, tex.EncodeToPNG ());
+        File.WriteAllBytes ("C:\\temp.png", tex.EncodeToPNG ());
         menu_page = MENU_PAUSE;
     }
 
@@ -1263,9 +1261,7 @@ public class hud : MonoBehaviour
 	        GUI.Box(buton_rect, button_text);
 
             buton_rect = new Rect(((8 - (gameObject.GetComponent<SACMobileSharp>().autopilot_target_altitude.ToString().Length) * 4)) * common_vars.USER_HUD_SCALE, Screen.height - (31 * common_vars.USER_HUD_SCALE), 100 * common_vars.USER_HUD_SCALE, 20 * common_vars.USER_HUD_SCALE);
-            var altitude_box_txt = Convert.ToInt32(gameObject.GetComponent<SACMobileSharp>().autopilot_target_altitude);
-            
-            button_text = altitude_box_txt.ToString();
+            button_text = gameObject.GetComponent<SACMobileSharp>().autopilot_target_altitude.ToString();
 
             if (HUD_NEW_STYLE) {
 	            buton_rect = new Rect(Screen.width*(0.12f), Screen.height*(0.9f), Screen.width*(0.18f), Screen.height*(0.07f));
