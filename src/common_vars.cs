@@ -287,27 +287,27 @@ public class common_vars : MonoBehaviour {
 		List<AirportRunwayObject> runways = db_manager.GetComponent<world_database>().get_runways_for_airport(menu_settings.GetComponent<settings_global>().DEPARTURE_ICAO);
 		foreach (AirportRunwayObject r in runways)
 		{
-			string str1 = "runway_go_" + menu_settings.GetComponent<settings_global>().DEPARTURE_ICAO + "_" + r.NAMEA;
-			string str2 = "runway_go_" + menu_settings.GetComponent<settings_global>().DEPARTURE_ICAO + "_" + r.NAMEB;
+			string runway_end_a_name = "runway_go_" + menu_settings.GetComponent<settings_global>().DEPARTURE_ICAO + "_" + r.NAMEA;
+			string runway_end_b_name = "runway_go_" + menu_settings.GetComponent<settings_global>().DEPARTURE_ICAO + "_" + r.NAMEB;
 
-			GameObject go_1 = new GameObject();
-			go_1.name = str1;
+			GameObject runway_end_a = new GameObject();
+			runway_end_a.name = runway_end_a_name;
 			
-			GameObject go_2 = new GameObject();
-			go_2.name = str2;
+			GameObject runway_end_b = new GameObject();
+			runway_end_b.name = runway_end_b_name;
 		}
 
 		List<AirportRunwayObject> dest_runways = db_manager.GetComponent<world_database>().get_runways_for_airport(menu_settings.GetComponent<settings_global>().DESTINATION_ICAO);
 		foreach (AirportRunwayObject r in dest_runways)
 		{
-			string str1 = "runway_go_" + menu_settings.GetComponent<settings_global>().DESTINATION_ICAO + "_" + r.NAMEA;
-			string str2 = "runway_go_" + menu_settings.GetComponent<settings_global>().DESTINATION_ICAO + "_" + r.NAMEB;
+			string runway_end_a_name = "runway_go_" + menu_settings.GetComponent<settings_global>().DESTINATION_ICAO + "_" + r.NAMEA;
+			string runway_end_b_name = "runway_go_" + menu_settings.GetComponent<settings_global>().DESTINATION_ICAO + "_" + r.NAMEB;
 			
-			GameObject go_1 = new GameObject();
-			go_1.name = str1;
+			GameObject runway_end_a = new GameObject();
+			runway_end_a.name = runway_end_a_name;
 			
-			GameObject go_2 = new GameObject();
-			go_2.name = str2;
+			GameObject runway_end_b = new GameObject();
+			runway_end_b.name = runway_end_b_name;
 		}
 		
 		if (menu_settings.GetComponent<settings_global>().USE_LANDING_MARKERS)
