@@ -79,8 +79,7 @@ public class common_vars : MonoBehaviour {
 		TERRAIN_RES_SCENE=TERRAIN_RES*(int)TERRAIN_RESCALE;
 		TERRAIN_RES_SCENE_HALF = TERRAIN_RES_SCENE / 2;
 		
-		GameObject ter = GameObject.Find("terrain_new2"); 
-		Terrain terrain = ter.GetComponent<Terrain>();
+		Terrain terrain = GameObject.Find("terrain_new2").GetComponent<Terrain>();
 		if(menu_settings.GetComponent<settings_global>().USER_TERRAIN_GEOMETRY_DETAIL == "Maximum")
 		{
 			terrain.heightmapPixelError=3;
@@ -255,8 +254,7 @@ public class common_vars : MonoBehaviour {
 		//Keep the device awake
 		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		
-		GameObject cam_obj = GameObject.Find("plane_camera");
-		camera_transform = cam_obj.transform;
+		camera_transform = GameObject.Find("plane_camera").transform;
 		
 		if (menu_settings!=null)
 		{
@@ -411,8 +409,7 @@ public class common_vars : MonoBehaviour {
 			GameObject tex_object = GameObject.Find(s);
 			if (tex_object)
 			{
-				Transform objectHit = tex_object.GetComponent<Transform>();
-				objectHit.GetComponent<Renderer>().material.mainTexture=text_airplane_gear;
+				tex_object.GetComponent<Transform>().GetComponent<Renderer>().material.mainTexture=text_airplane_gear;
 			}
 		}
 		
