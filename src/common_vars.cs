@@ -409,7 +409,7 @@ public class common_vars : MonoBehaviour {
 			GameObject tex_object = GameObject.Find(s);
 			if (tex_object)
 			{
-				tex_object.GetComponent<Transform>().GetComponent<Renderer>().material.mainTexture=text_airplane_gear;
+				tex_object.GetComponent<Renderer>().material.mainTexture=text_airplane_gear;
 			}
 		}
 		
@@ -495,8 +495,8 @@ public class common_vars : MonoBehaviour {
 
 		if (menu_settings.GetComponent<settings_global>().USER_WIND_EFFECTS==false)
 		{
-			plane_master.Find("right_wing_wind").GetComponent<Transform>().GetComponent<Renderer>().enabled=false;
-			plane_master.Find("left_wing_wind").GetComponent<Transform>().GetComponent<Renderer>().enabled=false;
+			plane_master.Find("right_wing_wind").GetComponent<Renderer>().enabled=false;
+			plane_master.Find("left_wing_wind").GetComponent<Renderer>().enabled=false;
 		}
 	
 		load_time_dep_texture();
