@@ -112,7 +112,7 @@ static class scenes
 		Rigidbody body = plane.GetComponent<Rigidbody>();
 		// the game's flight model adds its speed to the velocity each frame: this drag holds the
 		// velocity at 1 / (0.02 * 182) = 0.275 of that speed, as the career's defaults for a flying
-		// plane have it (main_menu.2.cs: current_mag 11.002 at current_speed 40.002); mass and
+		// plane have it (main_menu_flight_setup.cs: current_mag 11.002 at current_speed 40.002); mass and
 		// inertia give turn rates of some degrees a second
 		body.mass = 10f;
 		body.drag = 182f;
