@@ -384,7 +384,7 @@ public partial class main_menu : MonoBehaviour
 
 		career_maps = new List<Texture2D>();
 		for (int i = 0; i < 9; ++i) {
-			career_maps.Add((Texture2D)null);
+			career_maps.Add(null);
 		}
 
 		if (PlayerPrefs.HasKey("DEPARTURE_ICAO"))
