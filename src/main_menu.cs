@@ -639,8 +639,7 @@ public partial class main_menu : MonoBehaviour
 		loaded_career_slots = new JSONObject[4];
 		for (int index = 0; index < 4; ++index) {
 			if (PlayerPrefs.HasKey("save_career_" + index)) {
-				string reading_str = PlayerPrefs.GetString("save_career_" + index);
-				loaded_career_slots[index] = new JSONObject(reading_str, -2, false, false);
+				loaded_career_slots[index] = new JSONObject(PlayerPrefs.GetString("save_career_" + index), -2, false, false);
 			}
 			yield return new WaitForEndOfFrame();
 		}
@@ -659,8 +658,7 @@ public partial class main_menu : MonoBehaviour
 			loaded_game_slots[index] = null;
 			saved_game_textures[index] = null;
 			if (PlayerPrefs.HasKey("save_game_" + index)) {
-				string reading_str = PlayerPrefs.GetString("save_game_" + index);
-				loaded_game_slots[index] = new JSONObject(reading_str, -2, false, false);
+				loaded_game_slots[index] = new JSONObject(PlayerPrefs.GetString("save_game_" + index), -2, false, false);
 				string png_path = Application.persistentDataPath + "/save_game_screenshot_" + index + ".png";
 				if (System.IO.File.Exists(png_path)) {
 					WWW www = new WWW("file:///" + png_path);
