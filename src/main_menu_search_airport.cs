@@ -304,12 +304,12 @@ public partial class main_menu : MonoBehaviour {
                     current_airport_runway_names = new List<string>();
                     selected_runway_name = string.Empty;
 
-                    foreach (AirportRunwayObject i in associated_airport_runway_names) {
-                        current_airport_runway_names.Add(i.NAMEA);
-                        current_airport_runway_names.Add(i.NAMEB);
+                    foreach (AirportRunwayObject runway in associated_airport_runway_names) {
+                        current_airport_runway_names.Add(runway.NAMEA);
+                        current_airport_runway_names.Add(runway.NAMEB);
 
                         if (selected_runway_name == string.Empty) {
-                            selected_runway_name = i.NAMEA;
+                            selected_runway_name = runway.NAMEA;
                         }
                     }
 
