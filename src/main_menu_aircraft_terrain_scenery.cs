@@ -309,16 +309,16 @@ public partial class main_menu : MonoBehaviour {
         else {
             GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), terrain_settings_sat_screen);
         }
-        Vector2 v = new Vector2(-100, -100);
+        Vector2 checkmark_pos = new Vector2(-100, -100);
         if (user_terrain_shader == "Satellite")
         {
-            v = new Vector2(645, 54);
+            checkmark_pos = new Vector2(645, 54);
         }
         else if (user_terrain_shader == "Painted")
         {
-            v = new Vector2(218, 52);
+            checkmark_pos = new Vector2(218, 52);
         }
-        GUI.DrawTexture(new Rect(Screen.width * (v[0] / 960), Screen.height * (v[1] / 600), Screen.width * 0.1125f, Screen.height * 0.193333333f), selected_icon);
+        GUI.DrawTexture(new Rect(Screen.width * (checkmark_pos[0] / 960), Screen.height * (checkmark_pos[1] / 600), Screen.width * 0.1125f, Screen.height * 0.193333333f), selected_icon);
 
 
 
@@ -411,24 +411,24 @@ public partial class main_menu : MonoBehaviour {
     void draw_scenery_settings_menu()
     {
         GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), scenery_settings_screen);
-        Vector2 v = new Vector2(-100, -100);
+        Vector2 checkmark_pos = new Vector2(-100, -100);
         if (user_scenery_autogen_city_objects == "None")
         {
-            v = new Vector2(178, 201);
+            checkmark_pos = new Vector2(178, 201);
         }
         else if (user_scenery_autogen_city_objects == "Sparse")
         {
-            v = new Vector2(340, 201);
+            checkmark_pos = new Vector2(340, 201);
         }
         else if (user_scenery_autogen_city_objects == "Dense")
         {
-            v = new Vector2(504, 201);
+            checkmark_pos = new Vector2(504, 201);
         }
         else if (user_scenery_autogen_city_objects == "Maximum")
         {
-            v = new Vector2(672, 201);
+            checkmark_pos = new Vector2(672, 201);
         }
-        GUI.DrawTexture(new Rect(Screen.width * (v[0] / 960), Screen.height * (v[1] / 600), Screen.width * 0.104166664f, Screen.height * 0.18333334f), selected_icon);
+        GUI.DrawTexture(new Rect(Screen.width * (checkmark_pos[0] / 960), Screen.height * (checkmark_pos[1] / 600), Screen.width * 0.104166664f, Screen.height * 0.18333334f), selected_icon);
 
         if (GUI.Button(new Rect(0, 0, Screen.width * 0.3125f, Screen.height * 0.5833333f), ""))
         {
