@@ -191,11 +191,11 @@ public partial class main_menu : MonoBehaviour{
 					float fuel_remaining = 1.0f;
 					
 					//changing price depending on bad weather
-					Vector2 desired_input = new Vector2((float)Convert.ToDouble(destination_airport_location.TILE_X),(float)Convert.ToDouble(destination_airport_location.TILE_Y));
-					print ("dest_pos "+desired_input.x+" "+desired_input.y);
+					Vector2 dest_pos = new Vector2((float)Convert.ToDouble(destination_airport_location.TILE_X),(float)Convert.ToDouble(destination_airport_location.TILE_Y));
+					print ("dest_pos "+dest_pos.x+" "+dest_pos.y);
 					foreach(Vector2 point in common_vars.bad_weather_points){
 						
-						float distance = Vector2.Distance(desired_input, point);
+						float distance = Vector2.Distance(dest_pos, point);
 						if(distance < 1000){
 							print("dest is inside storm!");
 							price_multiplier-=0.5f;
