@@ -266,12 +266,12 @@ public partial class main_menu : MonoBehaviour
 	}
 	
 	void draw_career_3d_map() {
-		int row = 0;
+		int map_index = 0;
 		for (int i=0;i<3;i++) {
 			for (int j=0;j<3;j++) {
-				if (career_maps[row] != null)
-					GUI.DrawTexture(new Rect(Screen.width*(i*256f/768f),Screen.height*(j*192f/576f),Screen.width*(1f/3f),Screen.height*(1f/3f)), career_maps[row]);
-				row++;
+				if (career_maps[map_index] != null)
+					GUI.DrawTexture(new Rect(Screen.width*(i*256f/768f),Screen.height*(j*192f/576f),Screen.width*(1f/3f),Screen.height*(1f/3f)), career_maps[map_index]);
+				map_index++;
 			}
 		}
 		
