@@ -32,8 +32,8 @@ public class rain_follow : MonoBehaviour {
 		rain_particle_left=GameObject.Find ("rain_left").transform.GetComponent<ParticleSystem>();
 
 
-		rain_transform_right=GameObject.Find ("rain_right").transform.GetComponent<Transform>();
-		rain_transform_left=GameObject.Find ("rain_left").transform.GetComponent<Transform>();
+		rain_transform_right=GameObject.Find ("rain_right").transform;
+		rain_transform_left=GameObject.Find ("rain_left").transform;
 
 		// Starting positions are cached so each frame offsets from them rather than adding up
 		// shifts.
