@@ -532,35 +532,35 @@ public void get_closest_fog_color()
 	int heading_value = Convert.ToInt16(common_vars.CAMERA_HEADING);
 
 	for (int i = 0; i < 359; i++) {
-		string st = ((heading_value + i) % 360).ToString();
-		string st1 = (heading_value - i).ToString();
+		string heading_up = ((heading_value + i) % 360).ToString();
+		string heading_down = (heading_value - i).ToString();
 
 		// Pads to three digits so that, for example, 45 becomes "045" and can match the list.
-		if (st.Length == 1)
+		if (heading_up.Length == 1)
 		{
-			st = "00" + st;
+			heading_up = "00" + heading_up;
 		}
-		else if (st.Length == 2)
+		else if (heading_up.Length == 2)
 		{
-			st = "0" + st;
-		}
-
-		if (st1.Length == 1)
-		{
-			st1 = "00" + st1;
-		}
-		else if (st1.Length == 2)
-		{
-			st1 = "0" + st1;
+			heading_up = "0" + heading_up;
 		}
 
-		if(valid_headings.Contains(st)) {
-			RenderSettings.fogColor = get_fog_color(st);
+		if (heading_down.Length == 1)
+		{
+			heading_down = "00" + heading_down;
+		}
+		else if (heading_down.Length == 2)
+		{
+			heading_down = "0" + heading_down;
+		}
+
+		if(valid_headings.Contains(heading_up)) {
+			RenderSettings.fogColor = get_fog_color(heading_up);
 			break;
 		}
-		if(valid_headings.Contains(st1)) {
-			RenderSettings.fogColor = get_fog_color(st1);
-			print("got it! " + st1);
+		if(valid_headings.Contains(heading_down)) {
+			RenderSettings.fogColor = get_fog_color(heading_down);
+			print("got it! " + heading_down);
 			break;
 		}
 	}
