@@ -655,9 +655,7 @@ IEnumerator call_weather(String url_to_call)
 		yield break;
 	}
 
-	string response = www.text;
-
-	JSONObject j = new JSONObject(response,-2,false,false);
+	JSONObject j = new JSONObject(www.text,-2,false,false);
 
 	try
 	{
