@@ -163,8 +163,7 @@ public class tiles_controller : MonoBehaviour {
 		float[,] heigts = terrain_trn.terrainData.GetHeights(0,0, terrain_trn.terrainData.heightmapWidth, terrain_trn.terrainData.heightmapHeight);
 		for(int x = 0; x < terrain_trn.terrainData.heightmapWidth; x++) {
 			for(int z = 0; z < terrain_trn.terrainData.heightmapHeight; z++) {
-				float y = 0;
-				heigts[x,z] = y;
+				heigts[x,z] = 0;
 			}
 		}
 		
