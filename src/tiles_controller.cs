@@ -1152,10 +1152,7 @@ public class tiles_controller : MonoBehaviour {
 	
 	void LateUpdate () {
 		
-		Quaternion gameobj_rotation = gameObject.transform.rotation;
-		Vector3 gameobject_rotation_euler = gameobj_rotation.eulerAngles;
-		int gameobject_y = (int)gameobject_rotation_euler.y;
-		common_vars.HEADING = gameobject_y.ToString();
+		common_vars.HEADING = ((int)gameObject.transform.rotation.eulerAngles.y).ToString();
 		
 		if(common_vars.HEADING.Length < 3){
 			common_vars.HEADING = "0"+common_vars.HEADING;
