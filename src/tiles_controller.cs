@@ -998,7 +998,7 @@ public class tiles_controller : MonoBehaviour {
 			
 			terrain_splats[0] = get_type_texture(common_vars.TILE_TILETYPE_WATER);
 			terrain_splats[1] = get_type_texture(common_vars.TILE_TILETYPE_SKYSCRAPERS);
-			string uv = (int)(common_vars.camera_world_position.x / 256)+"_"+(int)(common_vars.camera_world_position.z / 256);
+			string uv = (int)(common_vars.camera_world_position.x / common_vars.TILE_RES)+"_"+(int)(common_vars.camera_world_position.z / common_vars.TILE_RES);
 			if(UV_PRIO_DICT.ContainsKey(uv)){
 				terrain_splats[2] = get_type_texture(UV_PRIO_DICT[uv][0]);
 				terrain_splats[3] = get_type_texture(UV_PRIO_DICT[uv][1]);
