@@ -32,14 +32,14 @@ public class MeshMerger : MonoBehaviour
 		}
 		
 		int combinedVertices = 0;
-		int combinedFaces = 0;
+		int combinedNormals = 0;
 		int combinedUvs = 0;
 		int combinedTris = 0;
 		
 		foreach (MeshFilter mf in meshFilters) 
 		{
 			combinedVertices += mf.mesh.vertices.Length;
-			combinedFaces += mf.mesh.normals.Length;
+			combinedNormals += mf.mesh.normals.Length;
 			combinedTris += mf.mesh.triangles.Length;
 			combinedUvs += mf.mesh.uv.Length;
 			
@@ -51,7 +51,7 @@ public class MeshMerger : MonoBehaviour
 		}
 		
 		Vector3[] newVerts = new Vector3[combinedVertices];
-		Vector3[] newNormals = new Vector3[combinedFaces];
+		Vector3[] newNormals = new Vector3[combinedNormals];
 
 		Transform[] bones = new Transform[meshFilters.Length];
 		Matrix4x4[] bp = new Matrix4x4[meshFilters.Length];
