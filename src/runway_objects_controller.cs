@@ -162,7 +162,7 @@ public class runway_objects_controller : MonoBehaviour {
 
 		// add to store
 		meshes_combines_runway.Add(combine_temp);
-		uvs_runways.AddRange((IEnumerable<Vector2>)runway_mesh.uv);
+		uvs_runways.AddRange(runway_mesh.uv);
 
 
 

@@ -45,7 +45,7 @@ public class runway_objects_text_controller: MonoBehaviour
 
 		// load marker string prefab
 		GameObject prefabasset  = (GameObject) Resources.Load("runway/runway_text", typeof(GameObject));
-		prefab_trans =  (Transform) prefabasset.GetComponent<Transform>();
+		prefab_trans =  prefabasset.GetComponent<Transform>();
 
 		// load lights for runway markers
 		loaded_runway_markers  = (Transform) Object.Instantiate(prefab_trans.Find("runway_markers"));
@@ -161,7 +161,7 @@ public class runway_objects_text_controller: MonoBehaviour
 		// scale to runway length
 		if (runway_length > runway_max_z)
 		{
-			float scale_factor = runway_length / (float) runway_max_z;
+			float scale_factor = runway_length / runway_max_z;
 			var vertices = loaded_runway_markers_meshfilter.mesh.vertices;
 			for (int i=0; i<vertices.Length; i+=1)
 			{

@@ -62,7 +62,7 @@ public class scenery_objects_controller: MonoBehaviour
 		}
 		if (city_autogen_density > 0)
 		{
-			prefab_trans_city = (Transform) prefab_objects_city.GetComponent<Transform>();
+			prefab_trans_city = prefab_objects_city.GetComponent<Transform>();
 		}
 
 		if (menu_settings.GetComponent<settings_global>().SHOW_RUNWAY_LIGHTS == true)
@@ -183,7 +183,7 @@ public class scenery_objects_controller: MonoBehaviour
 		if (menu_settings.GetComponent<settings_global>().SHOW_RUNWAY_LIGHTS == true)
 		{
 			GameObject newflare =  (GameObject) Instantiate(city_flares);
-			newflare.transform.position = new Vector3((( (float) x_pos)+0.5f)*common_vars.TERRAIN_RESCALE-2560f, alt +2.5f , (((float)z_pos)+0.5f)*common_vars.TERRAIN_RESCALE-2560f);
+			newflare.transform.position = new Vector3((x_pos+0.5f)*common_vars.TERRAIN_RESCALE-2560f, alt +2.5f , (z_pos+0.5f)*common_vars.TERRAIN_RESCALE-2560f);
 			
 			LensFlare flare = newflare.GetComponentInChildren<LensFlare>();
 			flare.brightness = Random.Range(0.1f, 5f);
@@ -245,7 +245,7 @@ public class scenery_objects_controller: MonoBehaviour
 		combine.mesh = inst_meshfilters_city[pixelType][i].mesh;
 		combine.mesh.uv = inst_meshfilters_city[pixelType][i].mesh.uv;
 
-		current_transform_city.position = new Vector3((( (float) x_pos)+0.5f)*common_vars.TERRAIN_RESCALE, alt , (((float)z_pos)+0.5f)*common_vars.TERRAIN_RESCALE);
+		current_transform_city.position = new Vector3((x_pos+0.5f)*common_vars.TERRAIN_RESCALE, alt , (z_pos+0.5f)*common_vars.TERRAIN_RESCALE);
 
 		// rotate some of them to make them look more different from one another
 		int a = Random.Range(0, 3);
