@@ -260,8 +260,6 @@ public class runway_objects_text_controller: MonoBehaviour
 			    current_gameobject_runway.GetComponent<MeshFilter>().mesh.uv = uvs_runways.ToArray();
 				current_gameobject_runway.GetComponent<MeshFilter>().mesh.RecalculateBounds();
 
-				Mesh mesh_runway = current_gameobject_runway.GetComponent<MeshFilter>().mesh;
-
 				current_gameobject_runway.transform.position = new Vector3 (0f, 0.06f, 0f);
 				current_gameobject_runway.transform.rotation = new Quaternion (0f,0f,0f,1f);
 

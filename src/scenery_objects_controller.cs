@@ -281,8 +281,6 @@ public class scenery_objects_controller: MonoBehaviour
 		    current_gameobject_city.GetComponent<MeshFilter>().mesh.uv = uvs_city.ToArray();
 			current_gameobject_city.GetComponent<MeshFilter>().mesh.RecalculateBounds();
 
-			Mesh mesh_final = current_gameobject_city.GetComponent<MeshFilter>().mesh;
-
 			current_gameobject_city.transform.position = new Vector3 (-(float) common_vars.TERRAIN_RES_SCENE_HALF, 1f, -(float) common_vars.TERRAIN_RES_SCENE_HALF);
 		}
 	}

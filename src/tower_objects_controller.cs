@@ -54,7 +54,6 @@ public class tower_objects_controller : MonoBehaviour
 			
 			current_gameobject_tower.GetComponent<MeshFilter>().mesh.RecalculateBounds();
 			
-			Mesh mesh = current_gameobject_tower.GetComponent<MeshFilter>().mesh;
 			current_gameobject_tower.transform.position = new Vector3(0, 0, 0);
 			current_gameobject_tower.transform.rotation = new Quaternion(0, 0, 0, 1);
 		}
