@@ -100,10 +100,10 @@ public class runway_objects_text_controller: MonoBehaviour
 		float[] runways_widths)
     {
     	// first destroy any existing runway lights
-    	GameObject[] old_ao = GameObject.FindGameObjectsWithTag("loaded_runway_lights");
-        if (old_ao != null)
+    	GameObject[] old_lights = GameObject.FindGameObjectsWithTag("loaded_runway_lights");
+        if (old_lights != null)
         {
-            foreach (GameObject gobj in old_ao)
+            foreach (GameObject gobj in old_lights)
             {
                 Destroy(gobj);
             }
