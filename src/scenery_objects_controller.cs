@@ -248,12 +248,12 @@ public class scenery_objects_controller: MonoBehaviour
 		current_transform_city.position = new Vector3((x_pos+0.5f)*common_vars.TERRAIN_RESCALE, alt , (z_pos+0.5f)*common_vars.TERRAIN_RESCALE);
 
 		// rotate some of them to make them look more different from one another
-		int a = Random.Range(0, 3);
-		if (a == 1)
+		int rotation_choice = Random.Range(0, 3);
+		if (rotation_choice == 1)
 		{
 			combine.transform = Matrix4x4.TRS( current_transform_city.position, Quaternion.AngleAxis(100, Vector3.up), new Vector3(1f,1f,1f));
 		}
-		else if (a == 2)
+		else if (rotation_choice == 2)
 		{
 			combine.transform = Matrix4x4.TRS( current_transform_city.position, Quaternion.AngleAxis(170, Vector3.up), new Vector3(1f,1f,1f));
 		} else
